@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class LogsLc : MonoBehaviour
+{
+	public static string logstr = "";
+	private static Rect rect = new Rect (0, 0, Screen.width, Screen.height);
+
+	void OnGUI ()
+	{
+		GUI.Label (rect, logstr);
+	}
+
+	public static void Log (string str)
+	{
+		logstr = logstr + str + "\r\n";
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Reacts only to colliders tagged AI.
+/// </summary>
+public class ScoreTirgger : MonoBehaviour {
+	
+	void OnTriggerEnter(Collider col) {
+        if(col.tag == "AI") {
+
+        }
+    }
+}
