@@ -82,6 +82,7 @@ public class AdsManager
 
     public static void SetRemoveAds(bool b)
 	{
+        Ads.bRemoveAds = b;
 	}
 
     public static void ShowAdsLc()

@@ -37,6 +37,10 @@ public class CarsViewPresenter : ViewPresenterMono<CarsViewPresenter,CarsView>
         // With menuBack set, MenuViewPresenter.ShowPanel opens the menu itself instead of jumping
         // straight back to this screen.
         GameMgr.Instance.menuBack = true;
+        if (!GameMgr.Instance.isShowSign && CheckTime())
+        {
+            ShowSign();
+        }
     }
 
 

@@ -214,6 +214,7 @@ public class GameMgr
 
     public void UpdateDistance()
     {
+        ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.UpdateDistance(distance);
         if (MapManager.Instance.currentMap.type == Map.Type.Timer)
         {
             UpdateTime();

@@ -146,7 +146,7 @@ public class ViewMono : MonoBehaviour
     /// <summary>
     /// set button active
     /// </summary>
-    protected virtual void SetButtonActive(string key, bool flag)
+    protected virtual void SetButtonActive(string key, bool flag = true)
     {
         if (ButtonDict.ContainsKey(key))
         {

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the computer-driven cars.
+/// </summary>
+public class AI : MonoBehaviour
+{
+}

@@ -1,0 +1,80 @@
+// Stands in for Unity audio: AudioClip, AudioSource and AudioListener as state. Nothing is
+// heard; each sound started is printed as "sound: <clip name>".
+using System;
+
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public float length { get; set; } = 1;
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, length = (float)lengthSamples / Math.Max(1, frequency) };
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static bool pause { get; set; }
+        public static float volume { get; set; } = 1;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        bool playing, paused;
+        double startedAt;
+
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float volume { get; set; } = 1;
+        public float pitch { get; set; } = 1;
+        public float time { get; set; }
+        public float minDistance { get; set; } = 1;
+        public float maxDistance { get; set; } = 500;
+        public float dopplerLevel { get; set; } = 1;
+
+        // A clip that does not loop ends after its length (in real time).
+        public bool isPlaying => playing && clip != null && !paused && isActiveAndEnabled && (loop || Time.realD - startedAt < clip.length - time);
+
+        public void Play()
+        {
+            if (clip != null && isActiveAndEnabled)
+            {
+                playing = true;
+                paused = false;
+                startedAt = Time.realD;
+                Announce(clip, mute);
+            }
+        }
+
+        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1)
+        {
+            if (oneShot != null && isActiveAndEnabled)
+            {
+                Announce(oneShot, mute);
+            }
+        }
+
+        public void Stop() => playing = paused = false;
+        public void Pause() => paused = true;
+        public void UnPause() => paused = false;
+
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1)
+        {
+            if (clip != null)
+            {
+                Announce(clip, false);
+            }
+        }
+
+        static void Announce(AudioClip clip, bool muted) => Console.WriteLine("sound: " + clip.name + (muted ? " (muted)" : ""));
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object
+    {
+    }
+}
