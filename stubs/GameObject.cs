@@ -332,6 +332,7 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
         public static GameObject Find(string name)
         {
