@@ -333,6 +333,8 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+
         public static GameObject Find(string name)
         {
             string[] parts = name.Trim('/').Split('/');

@@ -24,7 +24,7 @@ public sealed class Session
         DataDir = dataDir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + PromoPort);
-        AssemblyLoadContext context = new AssemblyLoadContext(null);
+        AssemblyLoadContext context = new OwnContext();
         context.Resolving += (c, name) => Array.IndexOf(Own, name.Name) < 0 ? null
             : c.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
         host = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
@@ -83,5 +83,15 @@ public sealed class Session
             Console.SetOut(old);
         }
         return output.ToString();
+    }
+
+    /// <summary>
+    /// Loads the host, the game and the engine itself: a plain context first asks the default one,
+    /// where the test runner's resolver hands out a copy shared by every Session.
+    /// </summary>
+    private sealed class OwnContext : AssemblyLoadContext
+    {
+        protected override Assembly Load(AssemblyName name) => Array.IndexOf(Own, name.Name) < 0 ? null
+            : LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
     }
 }
