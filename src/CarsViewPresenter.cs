@@ -467,6 +467,7 @@ public class CarsViewPresenter : ViewPresenterMono<CarsViewPresenter,CarsView>
                 CarsViewPresenter.Instance.UpdateCoin();
                 break;
         }
+        UpdateTickets();
 
     }
 
