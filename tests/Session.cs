@@ -24,9 +24,7 @@ public sealed class Session
         DataDir = dataDir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + PromoPort);
-        AssemblyLoadContext context = new AssemblyLoadContext(null);
-        context.Resolving += (c, name) => Array.IndexOf(Own, name.Name) < 0 ? null
-            : c.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
+        AssemblyLoadContext context = new OwnContext();
         host = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
         engine = context.LoadFromAssemblyName(new AssemblyName("UnityEngine"));
         Boot = Capture(() => host.GetType("Program").GetMethod("Boot").Invoke(null, new object[] { new[] { "--seed", "1" } }));
@@ -83,5 +81,15 @@ public sealed class Session
             Console.SetOut(old);
         }
         return output.ToString();
+    }
+
+    /// <summary>
+    /// Loads the game's own assemblies itself: a Resolving handler comes too late, as the test
+    /// host's resolver has already put them in the default context, shared by every Session.
+    /// </summary>
+    private sealed class OwnContext : AssemblyLoadContext
+    {
+        protected override Assembly Load(AssemblyName name) => Array.IndexOf(Own, name.Name) < 0 ? null
+            : LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll"));
     }
 }
