@@ -95,6 +95,15 @@ public class GameMgr
         menuBack = false;
         start = false;
         useFull = false;
+        // A run started from the garage or restarted from pause starts its counters afresh too.
+        time = 60;
+        timer = 1f;
+        score = 0;
+        coins = 0;
+        miss = 0;
+        distance = 0f;
+        highSpeedAll = 0f;
+        highSpeedOnce = 0f;
         lineCarControl.MaxSpeed = CarManager.Instance.currentCar.MaxSpeed;
         lineCarControl.Brake = CarManager.Instance.currentCar.Brake;
         lineCarControl.Acc = CarManager.Instance.currentCar.Acc;

@@ -237,9 +237,9 @@ public class PauseViewPresenter : ViewPresenterMono<PauseViewPresenter,PauseView
         for (int i = 0; i < audios.Length; i++)
         {
             audios[i].enabled = true;
-            // Only looping sources are replayed; one-shot sounds stay silent until they are
-            // triggered again.
-            if (audios[i].loop)
+            // Only looping sources are replayed, not the garage music that the race stopped;
+            // one-shot sounds stay silent until they are triggered again.
+            if (audios[i].loop && audios[i] != SoundManager.Instance.musicAudioCSource)
             {
                 audios[i].Play();
             }
