@@ -50,9 +50,14 @@ public class SoundManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Stops the music and lets its clip go, so nothing that replays looping sources (the pause
+    /// panel's resume) brings the garage music into the race.
+    /// </summary>
     public void StopBGM()
     {
         musicAudioCSource.Stop();
+        musicAudioCSource.clip = null;
     }
 
     public void PlayAudio(string name)
