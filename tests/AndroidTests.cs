@@ -1,5 +1,4 @@
 using System.Reflection;
-using System.Runtime.Loader;
 using Xunit;
 
 /// <summary>
@@ -10,40 +9,19 @@ public class AndroidTests
 {
     const string ToRace = "click btnPlay\nclick btnSignClose\nclick btnNext\nclick btnNext\nclick btnPlay\nwait 3";
 
-    /// <summary>A type of the session's own copy of the game or engine.</summary>
-    static Type T(Session s, string name) =>
-        AssemblyLoadContext.GetLoadContext(((object)s.Get("GameInterface", "gameInterface")).GetType().Assembly)
-            .Assemblies.Select(a => a.GetType(name)).First(t => t != null);
-
     static dynamic Call(Session s, string type, string method, params object[] args) =>
-        T(s, type).GetMethods().First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(null, args);
+        s.Type(type).GetMethods().First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(null, args);
 
-    static void Set(Session s, string type, string field, object value) => T(s, type).GetField(field).SetValue(null, value);
+    static void Set(Session s, string type, string field, object value) => s.Type(type).GetField(field).SetValue(null, value);
 
-    static dynamic Find(Session s, string type) => ((Array)T(s, "UnityEngine.Object").GetMethod("FindObjectsOfType")
-        .MakeGenericMethod(T(s, type)).Invoke(null, null)).GetValue(0);
+    static dynamic Find(Session s, string type) => ((Array)s.Type("UnityEngine.Object").GetMethod("FindObjectsOfType")
+        .MakeGenericMethod(s.Type(type)).Invoke(null, null)).GetValue(0);
 
     static dynamic Make(Session s, string type) =>
-        ((dynamic)Activator.CreateInstance(T(s, "UnityEngine.GameObject"), type, Type.EmptyTypes)).AddComponent(T(s, type));
+        ((dynamic)Activator.CreateInstance(s.Type("UnityEngine.GameObject"), type, Type.EmptyTypes)).AddComponent(s.Type(type));
 
-    static dynamic Levels(Session s) => T(s, "LevelManager")
+    static dynamic Levels(Session s) => s.Type("LevelManager")
         .GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
-
-    static string Out(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return output.ToString();
-    }
 
     [Fact]
     public void A1_AndroidMessagesRunTheAdActionOnceGrantRewardsAndPayments()
@@ -157,7 +135,7 @@ public class AndroidTests
         dynamic item = Make(s, "UILevel");
         dynamic btn = Make(s, "UnityEngine.UI.Button"), imgLock = Make(s, "UnityEngine.UI.Image");
         dynamic txtLevel = Make(s, "UnityEngine.UI.Text"), txtName = Make(s, "UnityEngine.UI.Text");
-        Array stars = Array.CreateInstance(T(s, "UnityEngine.UI.Image"), 3);
+        Array stars = Array.CreateInstance(s.Type("UnityEngine.UI.Image"), 3);
         for (int i = 0; i < 3; i++)
         {
             stars.SetValue((object)Make(s, "UnityEngine.UI.Image"), i);
@@ -165,7 +143,7 @@ public class AndroidTests
         foreach (var (name, value) in new (string, object)[] { ("btnBg", btn), ("imgLock", imgLock), ("imgStars", stars),
             ("txtLevel", txtLevel), ("txtName", txtName) })
         {
-            T(s, "UILevel").GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(item, value);
+            s.Type("UILevel").GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(item, value);
         }
         int clicked = 0;
         item.OnClickLevel = (Action<int>)(i => clicked = i);
@@ -197,7 +175,7 @@ public class AndroidTests
         s.Send("AndroidRecMsg", "PayedItemFromAndroid", "d100");
         s.Send("AndroidRecMsg", "PayedItemFromAndroid", "d100");
         Assert.Equal(1, paid);
-        Assert.Contains("KdTool.OpenPaySub(d210)", Out(() => Call(s, "GameManager", "OpenPaySub", "d210", (Action)(() => paid++))));
+        Assert.Contains("KdTool.OpenPaySub(d210)", Session.Capture(() => Call(s, "GameManager", "OpenPaySub", "d210", (Action)(() => paid++))));
         Assert.Equal(1, paid);
         Call(s, "GameManager", "EvlalioShowBuyResult", "d210");
         Assert.Equal(2, paid);
@@ -216,7 +194,7 @@ public class AndroidTests
         dynamic cam = Call(s, "UnityEngine.Camera", "get_main").transform.position, at = probe.transform.position;
         Assert.Equal(((float)cam.x, -(float)cam.y, (float)cam.z), ((float)at.x, (float)at.y, (float)at.z));
         dynamic audio = Find(s, "LineCarAudio");
-        float revs = audio.GetComponent(T(s, "LineCarControl")).Revs;
+        float revs = audio.GetComponent(s.Type("LineCarControl")).Revs;
         Assert.InRange(revs, 0.01f, 1f);
         Assert.Equal((1 + revs) * 0.25f + audio.p, audio.source.pitch, 4);
 
@@ -224,8 +202,8 @@ public class AndroidTests
         Assert.Equal("Garage", s.Get("UnityEngine.EngineHost", "ActiveSceneName"));
         Assert.Same(keeper, s.Get("LoadLevelUnDestroyLc", "Instance"));
         Assert.Same(keeper, Find(s, "LoadLevelUnDestroyLc").gameObject);
-        Assert.Single((Array)T(s, "UnityEngine.Object").GetMethod("FindObjectsOfType")
-            .MakeGenericMethod(T(s, "LoadLevelUnDestroyLc")).Invoke(null, null));
+        Assert.Single((Array)s.Type("UnityEngine.Object").GetMethod("FindObjectsOfType")
+            .MakeGenericMethod(s.Type("LoadLevelUnDestroyLc")).Invoke(null, null));
     }
 
     [Fact]

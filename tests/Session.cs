@@ -62,12 +62,16 @@ public sealed class Session
     /// <summary>A static member of a game or engine class, e.g. Get("PlayerManager", "Instance").</summary>
     public dynamic Get(string type, string member)
     {
-        Type t = AssemblyLoadContext.GetLoadContext(host).Assemblies.Select(a => a.GetType(type)).First(x => x != null);
-        MemberInfo m = t.GetMember(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)[0];
+        MemberInfo m = Type(type).GetMember(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static)[0];
         return m is FieldInfo f ? f.GetValue(null) : ((PropertyInfo)m).GetValue(null);
     }
 
-    private static string Capture(Action action)
+    /// <summary>A type of the session's own copy of the game or engine.</summary>
+    public Type Type(string name) =>
+        AssemblyLoadContext.GetLoadContext(host).Assemblies.Select(a => a.GetType(name)).First(t => t != null);
+
+    /// <summary>What the action printed.</summary>
+    public static string Capture(Action action)
     {
         TextWriter old = Console.Out;
         StringWriter output = new StringWriter();
