@@ -16,17 +16,8 @@ namespace UnityEngine
             this.y = y;
         }
 
-        public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
-        public float magnitude => Mathf.Sqrt(x * x + y * y);
-
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-        public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-        public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
         public override bool Equals(object o) => o is Vector2 v && v == this;
         public override int GetHashCode() => HashCode.Combine(x, y);
@@ -44,14 +35,9 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public Vector3(float x, float y) : this(x, y, 0)
-        {
-        }
-
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
-        public static Vector3 down => new Vector3(0, -1, 0);
         public static Vector3 right => new Vector3(1, 0, 0);
         public static Vector3 left => new Vector3(-1, 0, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
@@ -74,7 +60,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => a * d;
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
@@ -91,16 +76,8 @@ namespace UnityEngine
             return d < 1e-15f ? 0 : Mathf.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
         }
 
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDelta)
-        {
-            Vector3 d = target - current;
-            float m = d.magnitude;
-            return m <= maxDelta || m == 0 ? target : current + d / m * maxDelta;
-        }
-
         public override bool Equals(object o) => o is Vector3 v && v.x == x && v.y == y && v.z == z;
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => "(" + Mathf.F(x, "F1") + ", " + Mathf.F(y, "F1") + ", " + Mathf.F(z, "F1") + ")";
     }
 
     public struct Quaternion
@@ -212,32 +189,12 @@ namespace UnityEngine
             return Normalize(q);
         }
 
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);
             float s = Dot(a, b) < 0 ? -1 : 1;
             return Normalize(new Quaternion(a.x + (s * b.x - a.x) * t, a.y + (s * b.y - a.y) * t,
                 a.z + (s * b.z - a.z) * t, a.w + (s * b.w - a.w) * t));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float d = Dot(a, b);
-            if (d < 0)
-            {
-                d = -d;
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            }
-            if (d > 0.9995f)
-            {
-                return Lerp(a, b, t);
-            }
-            float th = MathF.Acos(d);
-            float sa = MathF.Sin((1 - t) * th) / MathF.Sin(th), sb = MathF.Sin(t * th) / MathF.Sin(th);
-            return new Quaternion(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb);
         }
 
         static Quaternion Normalize(Quaternion q)
@@ -248,7 +205,6 @@ namespace UnityEngine
 
         public override bool Equals(object o) => o is Quaternion q && q.x == x && q.y == y && q.z == z && q.w == w;
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => "(" + Mathf.F(x, "F1") + ", " + Mathf.F(y, "F1") + ", " + Mathf.F(z, "F1") + ", " + Mathf.F(w, "F1") + ")";
     }
 
     public struct Color
@@ -316,42 +272,24 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float Epsilon = float.Epsilon;
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Sqrt(float f) => MathF.Sqrt(f);
-        public static float Sin(float f) => MathF.Sin(f);
-        public static float Cos(float f) => MathF.Cos(f);
         public static float Asin(float f) => MathF.Asin(f);
         public static float Acos(float f) => MathF.Acos(f);
-        public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-        public static float Pow(float f, float p) => MathF.Pow(f, p);
-        public static float Round(float f) => MathF.Round(f, MidpointRounding.ToEven);
-        public static float Floor(float f) => MathF.Floor(f);
-        public static float Ceil(float f) => MathF.Ceiling(f);
-        public static int RoundToInt(float f) => (int)Round(f);
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
-        public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0;
         public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0, length);
-        public static float PingPong(float t, float length) => length - Abs(Repeat(t, length * 2) - length);
-
-        public static float MoveTowards(float current, float target, float maxDelta) =>
-            Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 
         internal static string F(float f, string format = "0.##") => f.ToString(format, CultureInfo.InvariantCulture);
     }
@@ -364,8 +302,6 @@ namespace UnityEngine
         {
             rng = new System.Random(seed);
         }
-
-        public static float value => (float)rng.NextDouble();
 
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
 
@@ -422,27 +358,9 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-
         public int value;
 
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-
-        public static int NameToLayer(string name) => Array.IndexOf(builtIn, name);
-
-        public static int GetMask(params string[] names)
-        {
-            int m = 0;
-            foreach (string n in names)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0)
-                {
-                    m |= 1 << l;
-                }
-            }
-            return m;
-        }
     }
 }
