@@ -1,5 +1,5 @@
 // Stands in for GameObject, Component, Behaviour and MonoBehaviour: the component lists,
-// activation (Awake/OnEnable/OnDisable), lookups by type, name and tag, SendMessage,
+// activation (Awake/OnEnable/OnDisable), lookups by type and name, SendMessage,
 // coroutines and Invoke.
 using System;
 using System.Collections;
@@ -9,8 +9,7 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver,
-        DontRequireReceiver
+        RequireReceiver
     }
 
     public sealed class GameObject : Object
@@ -21,10 +20,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name, params Type[] types)
         {
@@ -64,8 +59,6 @@ namespace UnityEngine
 
         // Active along the parent chain, whether or not the root is a prefab.
         internal bool ActiveChain => activeFlag && (transform.parentT == null || transform.parentT.gameObject.ActiveChain);
-
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -248,18 +241,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -331,7 +312,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 
         public static GameObject Find(string name)
@@ -357,20 +337,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in Runtime.objects)
-            {
-                if (go.activeInHierarchy && go.tag == tag)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object
@@ -411,14 +377,8 @@ namespace UnityEngine
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public Component GetComponent(string type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -447,29 +407,13 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public static void print(object message) => Debug.Log(message);
-
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine, null);
 
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            object r = Runtime.Call(this, methodName, value);
-            return r is IEnumerator e ? Runtime.StartCoroutine(this, e, methodName) : null;
-        }
-
         public void StopCoroutine(string methodName) => Runtime.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopCoroutine(IEnumerator routine) => Runtime.StopCoroutines(this, c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Runtime.StopCoroutines(this, c => c == routine);
-        public void StopAllCoroutines() => Runtime.StopCoroutines(this, null);
 
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, due = Time.timeD + time, repeat = repeatRate });
-
-        public void CancelInvoke() => Runtime.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Runtime.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => Runtime.invokes.Exists(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Runtime.invokes.Exists(i => i.owner == this && i.method == methodName);
     }
 }

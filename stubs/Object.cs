@@ -1,6 +1,6 @@
 // Stands in for UnityEngine.Object: names, instance ids, "destroyed is null" comparisons,
 // Instantiate (deep copy of a hierarchy with its inner references re-pointed), Destroy at
-// the end of the frame, DontDestroyOnLoad and FindObject(s)OfType; plus the attributes.
+// the end of the frame, DontDestroyOnLoad and FindObjectsOfType; plus the attributes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -57,17 +57,10 @@ namespace UnityEngine
                 t.rotation = rotation;
             });
 
-        public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false, null);
-
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) =>
-            Instantiate(original, parent, worldPositionStays, null);
-
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Instantiate((Object)original, position, rotation);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
 
         static Object Instantiate(Object original, Transform parent, bool stays, Action<Transform> place)
         {
@@ -213,12 +206,6 @@ namespace UnityEngine
             {
                 go.transform.root.gameObject.kept = true;
             }
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
