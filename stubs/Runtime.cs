@@ -465,27 +465,9 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-
-        public void Reset()
-        {
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly double until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            until = Time.realD + time;
-        }
-
-        public override bool keepWaiting => Time.realD < until - 1e-6;
     }
 
     public static class Time
@@ -495,9 +477,6 @@ namespace UnityEngine
 
         public static float time => (float)timeD;
         public static float deltaTime { get; internal set; } = Runtime.FrameTime;
-        public static float fixedDeltaTime { get; set; } = Runtime.FrameTime;
-        public static float unscaledDeltaTime => Runtime.FrameTime;
-        public static float unscaledTime => (float)realD;
         public static float realtimeSinceStartup => (float)realD;
         public static float timeSinceLevelLoad => (float)(timeD - levelLoadTime);
         public static int frameCount { get; internal set; }
@@ -511,15 +490,10 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        LinuxPlayer = 13
     }
 
     public enum SystemLanguage
@@ -555,7 +529,6 @@ namespace UnityEngine
         public static string dataPath => Path.Combine(persistentDataPath, "Game_Data");
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static bool isEditor => false;
 
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
@@ -575,7 +548,6 @@ namespace UnityEngine
 
     public static class SleepTimeout
     {
-        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 
@@ -587,14 +559,11 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) => Runtime.resources.TryGetValue(path, out Object o) ? o : null;
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
-        public static Object Load(string path, Type type) => type.IsInstanceOfType(Load(path)) ? Load(path) : null;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
         public static void LogError(object message) => Console.WriteLine("error: " + message);
 
         public static void LogException(Exception e)
@@ -613,10 +582,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default)
         {
         }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default)
-        {
-        }
     }
 }
 
@@ -626,15 +591,10 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => buildIndex >= 0;
-        public bool IsValid() => buildIndex >= 0;
     }
 
     public static class SceneManager
     {
-        public static int sceneCount => Runtime.activeScene >= 0 ? 1 : 0;
-        public static int sceneCountInBuildSettings => Runtime.scenes.Count;
-
         public static Scene GetActiveScene() => new Scene
         {
             name = Runtime.activeScene >= 0 ? Runtime.scenes[Runtime.activeScene].name : "",
