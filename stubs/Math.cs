@@ -150,45 +150,6 @@ namespace UnityEngine
             set { this = Euler(value); }
         }
 
-        public static Quaternion LookRotation(Vector3 forward, Vector3 up)
-        {
-            Vector3 f = forward.normalized;
-            if (f == Vector3.zero)
-            {
-                return identity;
-            }
-            Vector3 r = Vector3.Cross(up, f).normalized;
-            if (r == Vector3.zero)
-            {
-                r = Vector3.Cross(Vector3.forward, f).normalized;
-            }
-            Vector3 u = Vector3.Cross(f, r);
-            // Columns r, u, f form the rotation matrix.
-            float tr = r.x + u.y + f.z;
-            Quaternion q;
-            if (tr > 0)
-            {
-                float s = MathF.Sqrt(tr + 1) * 2;
-                q = new Quaternion((u.z - f.y) / s, (f.x - r.z) / s, (r.y - u.x) / s, s / 4);
-            }
-            else if (r.x > u.y && r.x > f.z)
-            {
-                float s = MathF.Sqrt(1 + r.x - u.y - f.z) * 2;
-                q = new Quaternion(s / 4, (u.x + r.y) / s, (f.x + r.z) / s, (u.z - f.y) / s);
-            }
-            else if (u.y > f.z)
-            {
-                float s = MathF.Sqrt(1 + u.y - r.x - f.z) * 2;
-                q = new Quaternion((u.x + r.y) / s, s / 4, (f.y + u.z) / s, (f.x - r.z) / s);
-            }
-            else
-            {
-                float s = MathF.Sqrt(1 + f.z - r.x - u.y) * 2;
-                q = new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, s / 4, (r.y - u.x) / s);
-            }
-            return Normalize(q);
-        }
-
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
             t = Mathf.Clamp01(t);

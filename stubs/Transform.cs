@@ -1,17 +1,15 @@
 // Stands in for Transform and RectTransform: the parent/child hierarchy with local and world
 // position, rotation and scale, plus the few RectTransform values the UI code reads.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space
     {
-        World,
         Self
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal List<Transform> children = new List<Transform>();
@@ -61,9 +59,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-
-        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -106,17 +101,13 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 t, Space relativeTo = Space.Self)
         {
             position += relativeTo == Space.Self ? TransformDirection(t) : t;
         }
 
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => Rotate(Quaternion.Euler(eulers), relativeTo);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Rotate(Quaternion.AngleAxis(angle, axis), relativeTo);
 
         void Rotate(Quaternion q, Space relativeTo)
@@ -130,10 +121,6 @@ namespace UnityEngine
                 rotation = q * rotation;
             }
         }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 
         // Direct children by name, or a path "a/b" down the hierarchy.
         public Transform Find(string n)
@@ -153,20 +140,6 @@ namespace UnityEngine
         [System.Obsolete("Use Find")]
         public Transform FindChild(string n) => Find(n);
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentT)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (parentT != null)
@@ -176,10 +149,7 @@ namespace UnityEngine
             }
         }
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         // A UI object's Transform becomes a RectTransform, keeping its place in the hierarchy.
         internal void BecomeRect()
@@ -208,13 +178,5 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-
-        public Vector2 anchoredPosition
-        {
-            get { return new Vector2(localPosition.x, localPosition.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
-        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
     }
 }

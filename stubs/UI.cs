@@ -1,7 +1,7 @@
 // Stands in for Unity's UI: UnityEngine.Events (UnityEvent, UnityAction),
 // UnityEngine.EventSystems (pointer handler interfaces and event data) and UnityEngine.UI
-// (Graphic, Text, Image, Selectable, Button, Dropdown) as state, with Button clicks and
-// Dropdown value changes firing their events.
+// (Graphic, Text, Image, Selectable, Button, Dropdown) as state, with Dropdown value changes
+// firing their event.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -20,8 +20,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke()
         {
@@ -37,8 +35,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke(T0 arg0)
         {
@@ -66,19 +62,12 @@ namespace UnityEngine.EventSystems
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() => isActiveAndEnabled;
     }
 
     public class EventSystem : UIBehaviour
     {
-        public static EventSystem current { get; set; }
     }
 
     public class BaseEventData
@@ -93,8 +82,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-
-        public Vector2 position { get; set; }
         public GameObject pointerPress { get; set; }
     }
 }
@@ -116,22 +103,11 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
     {
         float fill = 1;
-
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        public Type type { get; set; }
 
         public float fillAmount
         {
@@ -143,25 +119,15 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public virtual bool IsInteractable() => interactable;
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-
-        // As in Unity: only an active, interactable button fires onClick.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable())
-            {
-                onClick.Invoke();
-            }
-        }
     }
 
     public class Dropdown : Selectable
