@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaClass : IDisposable
+    public class AndroidJavaClass
     {
         readonly string className;
 
@@ -37,9 +37,5 @@ namespace UnityEngine
 
         void Print(string methodName, object[] args) =>
             Console.WriteLine(className + "." + methodName + "(" + string.Join(", ", args.Select(a => a ?? "null")) + ")");
-
-        public void Dispose()
-        {
-        }
     }
 }

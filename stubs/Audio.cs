@@ -14,19 +14,16 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static bool pause { get; set; }
-        public static float volume { get; set; } = 1;
     }
 
     public class AudioSource : Behaviour
     {
-        bool playing, paused;
+        bool playing;
         double startedAt;
 
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public float time { get; set; }
@@ -35,14 +32,13 @@ namespace UnityEngine
         public float dopplerLevel { get; set; } = 1;
 
         // A clip that does not loop ends after its length (in real time).
-        public bool isPlaying => playing && clip != null && !paused && isActiveAndEnabled && (loop || Time.realD - startedAt < clip.length - time);
+        public bool isPlaying => playing && clip != null && isActiveAndEnabled && (loop || Time.realD - startedAt < clip.length - time);
 
         public void Play()
         {
             if (clip != null && isActiveAndEnabled)
             {
                 playing = true;
-                paused = false;
                 startedAt = Time.realD;
                 Announce(clip, mute);
             }
@@ -56,9 +52,7 @@ namespace UnityEngine
             }
         }
 
-        public void Stop() => playing = paused = false;
-        public void Pause() => paused = true;
-        public void UnPause() => paused = false;
+        public void Stop() => playing = false;
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1)
         {

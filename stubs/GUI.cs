@@ -9,7 +9,6 @@ namespace UnityEngine
 
         public static bool Button(Rect position, string text) => Press("Button " + position + " " + text, position);
 
-        public static bool Button(Rect position, Texture image) => Press("Button " + position + " " + image?.name, position);
 
         public static void DrawTexture(Rect position, Texture image) => Runtime.guiDrawn.Add("Texture " + position + " " + image?.name);
 

@@ -244,7 +244,6 @@ namespace UnityEngine
         public static float Sqrt(float f) => MathF.Sqrt(f);
         public static float Asin(float f) => MathF.Asin(f);
         public static float Acos(float f) => MathF.Acos(f);
-        public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);

@@ -41,10 +41,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1;
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
     }
 
     public class Collision
@@ -65,8 +62,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
         public float distance { get; internal set; }
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
@@ -76,7 +71,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         static Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>();
 
@@ -233,8 +227,5 @@ namespace UnityEngine
             }
             return hitInfo.collider != null;
         }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
     }
 }

@@ -71,21 +71,7 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
 
         public static void Save()
         {
@@ -111,7 +97,6 @@ namespace PreviewLabs
     {
         public static bool GetBool(string key, bool defaultValue = false) => UnityEngine.PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;
         public static void SetBool(string key, bool value) => UnityEngine.PlayerPrefs.SetInt(key, value ? 1 : 0);
-        public static bool HasKey(string key) => UnityEngine.PlayerPrefs.HasKey(key);
 
         // Kept as "r,g,b,a".
         public static Color GetColor(string key, Color defaultValue = default)

@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60;
-
         // The first active camera tagged MainCamera, else the first active camera.
         public static Camera main
         {
@@ -42,23 +40,7 @@ namespace UnityEngine
         {
         }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            mainTexture = source.mainTexture;
-            colors = new Dictionary<string, Color>(source.colors);
-        }
-
-        public Texture mainTexture { get; set; }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
         public void SetColor(string property, Color value) => colors[property] = value;
-        public Color GetColor(string property) => colors.TryGetValue(property, out Color c) ? c : Color.white;
 
         internal override Object CloneRaw()
         {

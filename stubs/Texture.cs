@@ -7,10 +7,7 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     public class Texture : Object
@@ -62,25 +59,6 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y) =>
             pixels.Length == 0 ? Color.clear : pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height)
-            {
-                pixels[y * width + x] = color;
-            }
-        }
-
-        // Bilinear sample at normalized coordinates, clamped at the edges.
-        public Color GetPixelBilinear(float u, float v)
-        {
-            float x = u * width - 0.5f, y = v * height - 0.5f;
-            int x0 = Mathf.FloorToInt(x), y0 = Mathf.FloorToInt(y);
-            float fx = x - x0, fy = y - y0;
-            Color bottom = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), fx);
-            Color top = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), fx);
-            return Color.Lerp(bottom, top, fy);
-        }
 
         // As in Unity, the pixels are undefined (here blank) after a resize.
         public bool Resize(int width, int height)

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task task;
@@ -67,19 +67,5 @@ namespace UnityEngine
         public string error => isDone ? failure : null;
         public byte[] bytes => isDone ? data : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
-
-        public Texture2D texture
-        {
-            get
-            {
-                var t = new Texture2D(2, 2);
-                t.LoadImage(bytes);
-                return t;
-            }
-        }
-
-        public void Dispose()
-        {
-        }
     }
 }
