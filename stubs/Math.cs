@@ -240,7 +240,6 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
-        public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Sqrt(float f) => MathF.Sqrt(f);
         public static float Asin(float f) => MathF.Asin(f);
         public static float Acos(float f) => MathF.Acos(f);

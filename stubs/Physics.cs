@@ -46,25 +46,21 @@ namespace UnityEngine
 
     public class Collision
     {
-        internal Collision(Collider other, Vector3 relativeVelocity)
+        internal Collision(Collider other)
         {
             collider = other;
-            this.relativeVelocity = relativeVelocity;
         }
 
         public Collider collider { get; }
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public Transform transform => rigidbody != null ? rigidbody.transform : collider.transform;
         public GameObject gameObject => transform.gameObject;
-        public Vector3 relativeVelocity { get; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
     }
 
     public static class Physics
@@ -156,8 +152,7 @@ namespace UnityEngine
             object arg = other;
             if (!trigger)
             {
-                Rigidbody ro = other.attachedRigidbody;
-                arg = new Collision(other, (ro != null ? ro.velocity : Vector3.zero) - (r != null ? r.velocity : Vector3.zero));
+                arg = new Collision(other);
             }
             var targets = new List<GameObject> { self.gameObject };
             if (r != null && r.gameObject != self.gameObject)
@@ -189,7 +184,6 @@ namespace UnityEngine
                 }
                 c.Box(out Vector3 min, out Vector3 max);
                 float near = float.NegativeInfinity, far = float.PositiveInfinity;
-                int axis = 0;
                 for (int k = 0; k < 3; k++)
                 {
                     float o = k == 0 ? origin.x : k == 1 ? origin.y : origin.z;
@@ -212,7 +206,6 @@ namespace UnityEngine
                     if (t1 > near)
                     {
                         near = t1;
-                        axis = k;
                     }
                     far = Mathf.Min(far, t2);
                 }
@@ -220,9 +213,7 @@ namespace UnityEngine
                 if (near >= 0 && near <= far && near <= best)
                 {
                     best = near;
-                    float s = -Mathf.Sign(axis == 0 ? d.x : axis == 1 ? d.y : d.z);
-                    Vector3 n = axis == 0 ? new Vector3(s, 0, 0) : axis == 1 ? new Vector3(0, s, 0) : new Vector3(0, 0, s);
-                    hitInfo = new RaycastHit { collider = c, distance = near, point = origin + d * near, normal = n };
+                    hitInfo = new RaycastHit { collider = c, distance = near };
                 }
             }
             return hitInfo.collider != null;

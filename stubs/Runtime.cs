@@ -282,7 +282,7 @@ namespace UnityEngine
                 T[] handlers = t.gameObject.GetComponents<T>();
                 foreach (T h in handlers)
                 {
-                    Guard(() => call(h, new EventSystems.PointerEventData(null) { pointerPress = go }));
+                    Guard(() => call(h, new EventSystems.PointerEventData(null)));
                 }
                 if (handlers.Length > 0)
                 {

@@ -26,11 +26,8 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            format = textureFormat;
             Allocate(width, height);
         }
-
-        public TextureFormat format { get; private set; }
 
         void Allocate(int w, int h)
         {

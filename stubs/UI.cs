@@ -82,7 +82,6 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
-        public GameObject pointerPress { get; set; }
     }
 }
 
@@ -142,10 +141,7 @@ namespace UnityEngine.UI
         {
             public OptionData(string text)
             {
-                this.text = text;
             }
-
-            public string text { get; set; }
         }
 
         public List<OptionData> options { get; set; } = new List<OptionData>();

@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
             if (postData != null)
             {
@@ -59,7 +58,6 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; }
         public bool isDone => task.IsCompleted;
         // Frames here are not paced in real time, so a coroutine yielding the request waits for
         // its answer (at most the client's timeout) and resumes on the next frame.
