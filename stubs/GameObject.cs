@@ -123,7 +123,7 @@ namespace UnityEngine
             {
                 if (c is MonoBehaviour b && b.awoken)
                 {
-                    Runtime.StopCoroutines(b, null);
+                    Runtime.StopCoroutines(b);
                     if (b.enabled)
                     {
                         Runtime.Send(b, "OnDisable");
@@ -167,7 +167,7 @@ namespace UnityEngine
                     {
                         Runtime.Send(b, "OnDestroy");
                     }
-                    Runtime.StopCoroutines(b, null);
+                    Runtime.StopCoroutines(b);
                     Runtime.invokes.RemoveAll(i => i.owner == b);
                 }
                 c.destroyed = true;
@@ -188,7 +188,7 @@ namespace UnityEngine
                 {
                     Runtime.Send(b, "OnDestroy");
                 }
-                Runtime.StopCoroutines(b, null);
+                Runtime.StopCoroutines(b);
                 Runtime.invokes.RemoveAll(i => i.owner == b);
             }
             components.Remove(c);
@@ -407,9 +407,12 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
 
-        public void StopCoroutine(string methodName) => Runtime.StopCoroutines(this, c => c.methodName == methodName);
+        // As in Unity, this stops only coroutines started by name, and none is started so here.
+        public void StopCoroutine(string methodName)
+        {
+        }
 
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
 

@@ -331,24 +331,24 @@ namespace UnityEngine
             DestroyDue();
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, routine = routine, methodName = name };
+            var c = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(c);
             Step(c);
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines)
             {
-                if (c.owner == owner && (which == null || which(c)))
+                if (c.owner == owner)
                 {
                     c.done = true;
                     c.waitingOn = null;
@@ -408,7 +408,7 @@ namespace UnityEngine
                 }
                 else if (y is Coroutine || y is IEnumerator)
                 {
-                    Coroutine inner = y as Coroutine ?? StartCoroutine(c.owner, (IEnumerator)y, null);
+                    Coroutine inner = y as Coroutine ?? StartCoroutine(c.owner, (IEnumerator)y);
                     if (inner == null || inner.done)
                     {
                         continue;
@@ -445,7 +445,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal IEnumerator routine;
         internal Coroutine waitingOn;
-        internal string methodName;
         internal bool done, endOfFrame;
         internal int readyFrame;
         internal Func<bool> wait;
