@@ -308,7 +308,7 @@ public class GameMgr
                 break;
         }
         PoolW.Instance.HideAICar(obj);
-        ShowOverDelay();
+        GameManager.GameOver(ShowOverDelay);
     }
 
     public void ShowOverDelay()
@@ -327,7 +327,7 @@ public class GameMgr
         }
         PlayerManager.Instance.AddCoins(coins);
         ViewPresenterMono<OverViewPresenter, OverView>.Instance.UpdateOverInfo(score, coins, PlayerManager.Instance.player.Score2, distance, miss, highSpeedAll);
-        ViewPresenterMono<OverViewPresenter, OverView>.Instance.Show();
+        GameManager.GameOver(ViewPresenterMono<OverViewPresenter, OverView>.Instance.Show);
     }
 
     /// <summary>

@@ -100,7 +100,7 @@ public class GameViewPresenter : ViewPresenterMono<GameViewPresenter,GameView>
 
     public override void ShowPanel()
     {
-        base.ShowPanel();
+        GameManager.LoadGame(base.ShowPanel);
         GameMgr.Instance.GameState = GameState.PLAY;
         // Time scale is reset to 1 so that play resumes after a pause that froze time.
         Time.timeScale = 1;

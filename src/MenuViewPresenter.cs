@@ -119,6 +119,6 @@ public class MenuViewPresenter : ViewPresenterMono<MenuViewPresenter,MenuView>
 
     private void ShowMore()
     {
-        AdsManager.ShowAdsLc();
+        GameManager.MoreGame(AdsManager.ShowAdsLc);
     }
 }

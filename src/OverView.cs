@@ -31,7 +31,7 @@ public class OverView : ViewMono
             OnSendMessage(ViewEvent.Rate);
         } else if (btnName == "btnMenu") {
             AdsManager.HideBanner();
-            BackMenuDelay();
+            GameManager.BackMenu(BackMenuDelay);
 		} else if (btnName == "btnLevel") {
 			OnSendMessage (ViewEvent.Achievement);
 		}else if (btnName == "btnFree") {

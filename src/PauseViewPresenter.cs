@@ -109,7 +109,7 @@ public class PauseViewPresenter : ViewPresenterMono<PauseViewPresenter,PauseView
         AdsManager.HideBanner();
         if (b)
         {
-            LoadSceneDelay();
+            GameManager.BackMenu(LoadSceneDelay);
         }else
         {
             // Reloading by the active scene's name restarts the same level from scratch.

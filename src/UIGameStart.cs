@@ -9,6 +9,7 @@ public class UIGameStart : MonoBehaviour {
         // Time scale is reset to 1 because WaitForSeconds uses scaled time, so a paused scale
         // would stall the countdown.
         Time.timeScale = 1;
+        GameManager.LoadGame(null);
         StartCoroutine(StartGame());
     }
 

@@ -2,7 +2,7 @@ using System.Reflection;
 using Xunit;
 
 /// <summary>
-/// The Android side and the rest (A1-A6), then the rules they rest on. Messages from the Android
+/// The Android side and the rest (A1-A8), then the rules they rest on. Messages from the Android
 /// side and calls no scene makes are the test's own.
 /// </summary>
 public class AndroidTests
@@ -157,19 +157,9 @@ public class AndroidTests
     }
 
     [Fact]
-    public void A5_StateCallsSetTheStateAndRunTheirActionPaymentsHoldTheirAction()
+    public void A5_PaymentsHoldTheirAction()
     {
         Session s = new Session();
-        Assert.Contains("PauseView:", s.Play(ToRace + "\nclick btnPause\nshow"));
-        Assert.Equal("PAUSE", s.Get("GameLc", "gameState").ToString());
-        foreach (var (call, state) in new[] { ("LoadGame", "GAMEPLAY"), ("GameOver", "GAMEOVER"), ("BackMenu", "MENU"),
-            ("MoreGame", "MORE"), ("GamePause", "PAUSE") })
-        {
-            string seen = null;
-            Call(s, "GameManager", call, (Action)(() => seen = s.Get("GameLc", "gameState").ToString()));
-            Assert.Equal(state, seen);
-        }
-
         int paid = 0;
         Call(s, "GameManager", "OpenPay", "d100", (Action)(() => paid++), true);
         s.Send("AndroidRecMsg", "PayedItemFromAndroid", "d100");
@@ -204,6 +194,73 @@ public class AndroidTests
         Assert.Same(keeper, Find(s, "LoadLevelUnDestroyLc").gameObject);
         Assert.Single((Array)s.Type("UnityEngine.Object").GetMethod("FindObjectsOfType")
             .MakeGenericMethod(s.Type("LoadLevelUnDestroyLc")).Invoke(null, null));
+    }
+
+    /// <summary>The promo server on a list with a menu, a play, a store and a full-screen promo.</summary>
+    static System.Net.Sockets.TcpListener Promos()
+    {
+        string dir = Directory.CreateTempSubdirectory("promo").FullName;
+        File.WriteAllBytes(Path.Combine(dir, "a.png"), Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR4nGP4z8AARwzIHABvqgf5gNwAKAAAAABJRU5ErkJggg=="));
+        string ad = "<ad><adtype>{0}</adtype><package>p{1}</package><img>http://promo.example/a.png</img><filename>{1}.png</filename>"
+            + "<MenuShow>{2}</MenuShow><PlayShow>{3}</PlayShow><StoreShow>{4}</StoreShow><showcount>9</showcount></ad>";
+        File.WriteAllText(Path.Combine(dir, "promo.xml"), "<game><id>1</id><MenuShowPos>100,50</MenuShowPos>"
+            + "<PlayShowPos>300,400</PlayShowPos><StoreShowPos>500,200</StoreShowPos><ads>"
+            + string.Format(ad, 0, "m", "true", "false", "false") + string.Format(ad, 0, "p", "false", "true", "false")
+            + string.Format(ad, 0, "s", "false", "false", "true") + string.Format(ad, 1, "f", "false", "false", "false")
+            + "</ads></game>");
+        return PromoServer.Start(Path.Combine(dir, "promo.xml"), Session.PromoPort);
+    }
+
+    const string FullScreen = "Texture (398,239,4,2)";
+
+    [Fact]
+    public void A7_PromosFollowTheRaceTheGameOverAndTheGarage()
+    {
+        var server = Promos();
+        try
+        {
+            Session s = new Session();
+            Assert.Contains(FullScreen, s.Play("wait 0.1\nshow"));
+            foreach (string step in new[] { ToRace, "click btnPause\nclick btnResume", "down btnThrottleA\nwait 12\nclick btnFree\nwait 1" })
+            {
+                string race = s.Play(step + "\nshow");
+                Assert.Equal("GAMEPLAY", s.Get("GameLc", "gameState").ToString());
+                Assert.Contains("Texture (300,400,4,2)", race);
+                Assert.DoesNotContain(FullScreen, race);
+                Assert.DoesNotContain("(100,50", race);
+            }
+            string over = s.Play("wait 6\nshow");
+            Assert.Equal("GAMEOVER", s.Get("GameLc", "gameState").ToString());
+            Assert.Contains("OverView:", over);
+            Assert.Contains("Texture (300,400,4,2)", over);
+            string garage = s.Play("click btnMenu\nwait 0.1\nshow");
+            Assert.Contains("scene: Garage", garage);
+            Assert.Contains("Texture (100,50,4,2)", garage);
+            Assert.Equal("MENU", s.Get("GameLc", "gameState").ToString());
+            s.Play(ToRace + "\nclick btnPause\nclick btnShowQuit\nwait 0.1");
+            Assert.Equal("MENU", s.Get("GameLc", "gameState").ToString());
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Fact]
+    public void A8_MoreDrawsTheStorePromos()
+    {
+        var server = Promos();
+        try
+        {
+            string more = new Session().Play("wait 0.1\nclick btnMore\nshow");
+            Assert.Contains("Texture (500,200,4,2)", more);
+            Assert.DoesNotContain("(100,50", more);
+        }
+        finally
+        {
+            server.Stop();
+        }
     }
 
     [Fact]

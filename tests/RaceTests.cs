@@ -126,6 +126,7 @@ public class RaceTests
         Assert.True(coins > 2);
         Mgr(s).time = 1;
         string over = s.Play("wait 1.5\nshow");
+        Assert.Equal("GAMEOVER", s.Get("GameLc", "gameState").ToString());
         Assert.Contains("OverView: txtScore=" + 5 * coins + " txtCoins=" + coins, over);
         Assert.Equal(960 + coins, (int)s.Get("PlayerManager", "Instance").player.Coins);
         Assert.Equal(5 * coins, (int)s.Get("PlayerManager", "Instance").player.Score2);
