@@ -484,7 +484,7 @@ public class CarsViewPresenter : ViewPresenterMono<CarsViewPresenter,CarsView>
 
     /// <summary>
     /// Returns true when the clock has moved to a later year, a later month, or a later day of the
-    /// month compared with the saved sign-in.
+    /// month once a full day has passed since the saved sign-in.
     /// </summary>
     public bool CheckTime()//true时间到了，出现签到界面
     {
@@ -502,9 +502,7 @@ public class CarsViewPresenter : ViewPresenterMono<CarsViewPresenter,CarsView>
         else if (dt.Day > PlayerManager.Instance.player.Day)
         {
             //计算距离
-            int i = 24 - dt.Hour;
-            // i + j is always 24, so the later-hour branch is never taken; a later day is decided
-            // by the minute, then the second.
+            int i = 24 * (dt.Day - PlayerManager.Instance.player.Day) - PlayerManager.Instance.player.Hour;
             int j = dt.Hour;
             if (i + j > 24)
             {

@@ -350,6 +350,24 @@ public class GarageTests
     }
 
     [Fact]
+    public void Rules_SignInIsDueOnceADayHasPassedSinceTheSavedHour()
+    {
+        Session s = new Session();
+        s.Play("click btnPlay\nclick btnSign0");
+        DateTime hour = DateTime.Today.AddHours(DateTime.Now.Hour);
+        // Yesterday at the hour before, two days ago at the hour after (both at a later minute than
+        // now's), and just now.
+        foreach (var (saved, due) in new[] { (hour.AddDays(-1).AddSeconds(-1), true),
+            (hour.AddDays(-2).AddHours(2).AddSeconds(-1), true), (DateTime.Now, false) })
+        {
+            dynamic p = Player(s);
+            (p.Year, p.Month, p.Day, p.Hour, p.Minute, p.Second) = (saved.Year, saved.Month, saved.Day, saved.Hour, saved.Minute, saved.Second);
+            string car = View(new Session(s.DataDir).Play("click btnPlay\nshow"), "CarsView");
+            Assert.Equal(due, car.Contains("btnSign1 btnSignClose"));
+        }
+    }
+
+    [Fact]
     public void Rules_UpgradeButtonsRaiseTheirOwnStatAndRefuseLockedCarsOrShortCoins()
     {
         Session s = new Session();
