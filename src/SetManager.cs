@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Player settings. The sound switch is saved under "Mute" in PreviewLabs.PlayerPrefs, where
-/// LineCarAudio reads it; mirrors, camera and control are kept for the session.
+/// LineCarAudio reads it, and sets AudioListener.volume, so that it silences every sound; mirrors,
+/// camera and control are kept for the session.
 /// </summary>
 public class SetManager
 {
@@ -35,6 +36,7 @@ public class SetManager
     {
         Instance = this;
         UseMirrors = true;
+        AudioListener.volume = SoundMute ? 0f : 1f;
     }
 
     public bool SoundMute
@@ -43,6 +45,8 @@ public class SetManager
         set
         {
             PreviewLabs.PlayerPrefs.SetBool("Mute", value);
+            // Every sound of the game, also those no list here reaches (siren, chime, boost).
+            AudioListener.volume = value ? 0f : 1f;
             for (int i = 0; i < audioList.Count; i++)
             {
                 // Sources of an earlier race are destroyed with their scene.

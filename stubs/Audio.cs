@@ -1,5 +1,6 @@
 // Stands in for Unity audio: AudioClip, AudioSource and AudioListener as state. Nothing is
-// heard; each sound started is printed as "sound: <clip name>".
+// heard; each sound started is printed as "sound: <clip name>", with " (muted)" when its source
+// is muted or AudioListener.volume is 0.
 using System;
 
 namespace UnityEngine
@@ -14,6 +15,8 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
+        // The game's master volume; 0 silences every source.
+        public static float volume { get; set; } = 1;
     }
 
     public class AudioSource : Behaviour
@@ -62,7 +65,7 @@ namespace UnityEngine
             }
         }
 
-        static void Announce(AudioClip clip, bool muted) => Console.WriteLine("sound: " + clip.name + (muted ? " (muted)" : ""));
+        static void Announce(AudioClip clip, bool muted) => Console.WriteLine("sound: " + clip.name + (muted || AudioListener.volume == 0 ? " (muted)" : ""));
     }
 }
 

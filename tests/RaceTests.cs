@@ -8,9 +8,9 @@ public class RaceTests
     /// <summary>
     /// Garage to the mode panel, picks mode (0 One, 1 Two, 2 Timer, 3 No), Play, the countdown.
     /// </summary>
-    static Session Race(int mode, string garage = "")
+    static Session Race(int mode, string garage = "", string dataDir = null)
     {
-        Session s = new Session();
+        Session s = new Session(dataDir);
         s.Play("click btnPlay\nclick btnSignClose\n" + garage + "click btnNext\nclick btnNext\nclick btnType" + mode
             + "\nclick btnPlay\nwait 3");
         return s;
@@ -304,5 +304,22 @@ public class RaceTests
         Assert.Contains("dropCamera=1", s.Play("click btnPause\nclick btnShowSet\nshow"));
         s.Play("pick dropCamera 3\nclick btnCloseSet\nclick btnResume\nwait 0.1");
         Assert.Same(mgr.lineCarControl.cameraFollow3, mgr.lineCarControl.cameraContnier.parent);
+    }
+
+    [Fact]
+    public void SoundOffSilencesEverySoundOfTheRaceFromTheNextStartUntilItIsOnAgain()
+    {
+        Session garage = new Session();
+        garage.Play("click btnSet\nclick btnSound");
+        Session s = Race(0, "", garage.DataDir);
+        string off = s.Play("down btnThrottleA\nwait 4.5\ndown btnFull\nclick btnHorn\nwait 1");
+        Assert.Contains("sound: siren (muted)", off);
+        Assert.Contains("sound: dq (muted)", off);
+        Assert.All(off.Split('\n').Where(l => l.StartsWith("sound: ")), l => Assert.EndsWith(" (muted)", l));
+        string on = s.Play("up btnFull\nclick btnPause\nclick btnShowSet\nclick btnSound\nclick btnCloseSet\nclick btnResume\n"
+            + "down btnFull\nclick btnHorn\nwait 1");
+        Assert.Contains("sound: dq\n", on);
+        Assert.Contains("sound: Car_Horn2\n", on);
+        Assert.DoesNotContain("(muted)", on);
     }
 }
