@@ -82,18 +82,27 @@ public class AndroidTests
         Assert.Equal(6, log.Split("OnApplicationPause:True\\nOnApplicationPause:False").Length - 1);
     }
 
-    [Fact]
-    public void A3_PromoListIsFetchedCachedDrawnForTheStateAndTapped()
+    /// <summary>The promo server on a list with a menu, a play, a store and a full-screen promo.</summary>
+    static System.Net.Sockets.TcpListener Promos()
     {
         string dir = Directory.CreateTempSubdirectory("promo").FullName;
         File.WriteAllBytes(Path.Combine(dir, "a.png"), Convert.FromBase64String(
             "iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR4nGP4z8AARwzIHABvqgf5gNwAKAAAAABJRU5ErkJggg=="));
-        string ad = "<ad><package>{0}</package><img>http://promo.example/a.png</img><filename>{1}</filename>"
-            + "<MenuShow>{2}</MenuShow><PlayShow>{3}</PlayShow></ad>";
+        string ad = "<ad><adtype>{0}</adtype><package>{1}</package><img>http://promo.example/a.png</img><filename>{2}</filename>"
+            + "<MenuShow>{3}</MenuShow><PlayShow>{4}</PlayShow><StoreShow>{5}</StoreShow><showcount>9</showcount></ad>";
         File.WriteAllText(Path.Combine(dir, "promo.xml"), "<game><id>7</id><MenuShowPos>100,50</MenuShowPos>"
-            + "<PlayShowPos>300,400</PlayShowPos><ads>" + string.Format(ad, "com.promo.drift", "a.png", "true", "false")
-            + string.Format(ad, "http://promo.example/page", "b.png", "false", "true") + "</ads></game>");
-        var server = PromoServer.Start(Path.Combine(dir, "promo.xml"), Session.PromoPort);
+            + "<PlayShowPos>300,400</PlayShowPos><StoreShowPos>500,200</StoreShowPos><ads>"
+            + string.Format(ad, 0, "com.promo.drift", "m.png", "true", "false", "false")
+            + string.Format(ad, 0, "http://promo.example/page", "p.png", "false", "true", "false")
+            + string.Format(ad, 0, "com.promo.store", "s.png", "false", "false", "true")
+            + string.Format(ad, 1, "com.promo.full", "f.png", "false", "false", "false") + "</ads></game>");
+        return PromoServer.Start(Path.Combine(dir, "promo.xml"), Session.PromoPort);
+    }
+
+    [Fact]
+    public void A3_PromoListIsFetchedCachedDrawnForTheStateAndTapped()
+    {
+        var server = Promos();
         Session s;
         try
         {
@@ -194,22 +203,6 @@ public class AndroidTests
         Assert.Same(keeper, Find(s, "LoadLevelUnDestroyLc").gameObject);
         Assert.Single((Array)s.Type("UnityEngine.Object").GetMethod("FindObjectsOfType")
             .MakeGenericMethod(s.Type("LoadLevelUnDestroyLc")).Invoke(null, null));
-    }
-
-    /// <summary>The promo server on a list with a menu, a play, a store and a full-screen promo.</summary>
-    static System.Net.Sockets.TcpListener Promos()
-    {
-        string dir = Directory.CreateTempSubdirectory("promo").FullName;
-        File.WriteAllBytes(Path.Combine(dir, "a.png"), Convert.FromBase64String(
-            "iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAEElEQVR4nGP4z8AARwzIHABvqgf5gNwAKAAAAABJRU5ErkJggg=="));
-        string ad = "<ad><adtype>{0}</adtype><package>p{1}</package><img>http://promo.example/a.png</img><filename>{1}.png</filename>"
-            + "<MenuShow>{2}</MenuShow><PlayShow>{3}</PlayShow><StoreShow>{4}</StoreShow><showcount>9</showcount></ad>";
-        File.WriteAllText(Path.Combine(dir, "promo.xml"), "<game><id>1</id><MenuShowPos>100,50</MenuShowPos>"
-            + "<PlayShowPos>300,400</PlayShowPos><StoreShowPos>500,200</StoreShowPos><ads>"
-            + string.Format(ad, 0, "m", "true", "false", "false") + string.Format(ad, 0, "p", "false", "true", "false")
-            + string.Format(ad, 0, "s", "false", "false", "true") + string.Format(ad, 1, "f", "false", "false", "false")
-            + "</ads></game>");
-        return PromoServer.Start(Path.Combine(dir, "promo.xml"), Session.PromoPort);
     }
 
     const string FullScreen = "Texture (398,239,4,2)";
