@@ -64,7 +64,7 @@ public class FileManager
 	{
 		WWW www = new WWW (url);
 		yield return www;
-		if (www.isDone) {
+		if (www.error == null) {
 			byte[] data = www.bytes;
 
 			//保存到某路径

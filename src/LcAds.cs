@@ -16,6 +16,7 @@ public class LcAds : MonoBehaviour
 	private float space = 10;
 	private float preShowTime;
 	private bool bShowFullAds;
+	private GameWL fullAds;
 	private bool bSwitchPage = true;
 
 	void Start ()
@@ -117,12 +118,13 @@ public class LcAds : MonoBehaviour
 							if (gamewl.hasShowCount < gamewl.showcount) {
 								bShowFullAds = true;
 								bSwitchPage = false;
+								fullAds = gamewl;
 								preShowTime = Time.time;
 								gamewl.hasShowCount++;
 							}
 						}
 					}
-					if (bShowFullAds) {
+					if (bShowFullAds && fullAds == gamewl) {
 						ShowAdsFullads (gamewl);
 					}
 				}

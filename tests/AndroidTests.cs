@@ -95,7 +95,9 @@ public class AndroidTests
             + string.Format(ad, 0, "com.promo.drift", "m.png", "true", "false", "false")
             + string.Format(ad, 0, "http://promo.example/page", "p.png", "false", "true", "false")
             + string.Format(ad, 0, "com.promo.store", "s.png", "false", "false", "true")
-            + string.Format(ad, 1, "com.promo.full", "f.png", "false", "false", "false") + "</ads></game>");
+            + string.Format(ad, 1, "com.promo.full", "f.png", "false", "false", "false")
+            + string.Format(ad, 1, "com.promo.full2", "f2.png", "false", "false", "false")
+            + string.Format(ad, 0, "com.promo.gone", "g.png", "false", "false", "false").Replace("a.png", "gone.png") + "</ads></game>");
         return PromoServer.Start(Path.Combine(dir, "promo.xml"), Session.PromoPort);
     }
 
@@ -112,6 +114,7 @@ public class AndroidTests
             Assert.DoesNotContain("(300,400", menu);
             Assert.Contains("KdTool.OpenDownload(com.promo.drift)", s.Play("tap 101 51"));
             Assert.Contains("<id>7</id>", File.ReadAllText(Path.Combine(s.DataDir, "WL.wat")));
+            Assert.False(File.Exists(Path.Combine(s.DataDir, "g.png")));
         }
         finally
         {
@@ -214,7 +217,7 @@ public class AndroidTests
         try
         {
             Session s = new Session();
-            Assert.Contains(FullScreen, s.Play("wait 0.1\nshow"));
+            Assert.Single(s.Play("wait 0.1\nshow").Split(FullScreen).Skip(1));
             foreach (string step in new[] { ToRace, "click btnPause\nclick btnResume", "down btnThrottleA\nwait 12\nclick btnFree\nwait 1" })
             {
                 string race = s.Play(step + "\nshow");
