@@ -29,7 +29,9 @@ public class AdsWL
 			rmd.setRc (int.Parse (jo ["rc"].ToString ()));
 			rmd.setMsg (jo ["msg"].ToString ());
 			rmd.setData (jo ["data"]);
-		} catch (Exception) {
+		} catch (Exception e) {
+			rmd.setRc (-1);
+			Debug.Log (e.ToString ());
 		}
 		return rmd;
 	}
@@ -76,8 +78,8 @@ public class AdsWL
 
 				LcAds.lcAds.DownloadImg ();
 			}
-		} catch (Exception) {
-
+		} catch (Exception e) {
+			Debug.Log (e.ToString ());
 		}
 	}
 

@@ -153,8 +153,11 @@ public class GameManager
 
     public static void ExitGame(System.Action action)
     {
-        AndroidJavaClass jc = new AndroidJavaClass("com.selrobex.KdTool");
-        jc.CallStatic("exit");
+        if (Application.platform != RuntimePlatform.WindowsEditor && !bTestMode)
+        {
+            AndroidJavaClass jc = new AndroidJavaClass("com.selrobex.KdTool");
+            jc.CallStatic("exit");
+        }
     }
 
     public static void MoreGame(System.Action action)

@@ -26,6 +26,9 @@ public class GameWLManager
 		FileManager fileManager = new FileManager ();
 		for (int j = 0; j < gameWLS.Count; j++) {
 			GameWL gameWl = ((GameWL)gameWLS [j]);
+			if (gameWl.texture != null) {
+				Texture2D.Destroy (gameWl.texture);
+			}
 			gameWl.texture = new Texture2D (1, 1);
 			try {
 				gameWl.texture.LoadImage (fileManager.ReadFile (fileManager.PathForFile (gameWl.filename)));

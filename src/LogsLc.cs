@@ -3,10 +3,11 @@ using UnityEngine;
 public class LogsLc : MonoBehaviour
 {
 	public static string logstr = "";
-	private static Rect rect = new Rect (0, 0, Screen.width, Screen.height);
+	private static Rect rect;
 
 	void OnGUI ()
 	{
+		rect = new Rect (0, 0, Screen.width, Screen.height);
 		GUI.Label (rect, logstr);
 	}
 
