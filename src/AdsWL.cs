@@ -8,7 +8,7 @@ using System.Xml;
 
 public class AdsWL
 {
-	public const string Server = "http://api.wlserver.example/ads/adsWL";
+	public const string Server = "https://api.wlserver.example/ads/adsWL";
 	public static bool bTest = false;
 	public static string session = null;
 	public static int ret = -1;

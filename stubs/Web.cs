@@ -1,8 +1,13 @@
 // Stands in for WWW: the request runs on a background task with a shared HttpClient (which
-// follows http_proxy); a coroutine yielding it resumes on the frame after it is done.
+// follows http_proxy and https_proxy); a coroutine yielding it resumes on the frame after it is
+// done. Besides the system's roots, it trusts the certificate in the PEM file named by
+// WWW_TRUSTED_CERT (the promo server stand-in's); host names are checked as ever.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net.Http;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -10,7 +15,10 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        static readonly HttpClient client = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = Trusted })
+        {
+            Timeout = TimeSpan.FromSeconds(10)
+        };
         readonly Task task;
         byte[] data;
         string failure;
@@ -56,6 +64,18 @@ namespace UnityEngine
                     data = new byte[0];
                 }
             });
+        }
+
+        static bool Trusted(HttpRequestMessage request, X509Certificate2 certificate, X509Chain chain, SslPolicyErrors errors)
+        {
+            string file = Environment.GetEnvironmentVariable("WWW_TRUSTED_CERT");
+            if (errors != SslPolicyErrors.RemoteCertificateChainErrors || file == null || !File.Exists(file))
+            {
+                return errors == SslPolicyErrors.None;
+            }
+            chain.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+            chain.ChainPolicy.CustomTrustStore.ImportFromPemFile(file);
+            return chain.Build(certificate);
         }
 
         public bool isDone => task.IsCompleted;

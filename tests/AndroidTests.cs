@@ -98,6 +98,7 @@ public class AndroidTests
             + string.Format(ad, 1, "com.promo.full", "f.png", "false", "false", "false")
             + string.Format(ad, 1, "com.promo.full2", "f2.png", "false", "false", "false")
             + string.Format(ad, 0, "com.promo.gone", "g.png", "false", "false", "false").Replace("a.png", "gone.png") + "</ads></game>");
+        Environment.SetEnvironmentVariable("WWW_TRUSTED_CERT", Path.Combine(dir, "cert.pem"));
         return PromoServer.Start(Path.Combine(dir, "promo.xml"), Session.PromoPort);
     }
 

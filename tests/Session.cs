@@ -16,7 +16,7 @@ public sealed class Session
     private readonly Assembly engine;
     public readonly string DataDir;
 
-    /// <summary>The game reaches the promotion server through http_proxy on this port.</summary>
+    /// <summary>The game reaches the promotion server through http_proxy and https_proxy on this port.</summary>
     public const int PromoPort = 18765;
 
     public Session(string dataDir = null)
@@ -24,6 +24,7 @@ public sealed class Session
         DataDir = dataDir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + PromoPort);
+        Environment.SetEnvironmentVariable("https_proxy", "http://127.0.0.1:" + PromoPort);
         AssemblyLoadContext context = new OwnContext();
         host = context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
         engine = context.LoadFromAssemblyName(new AssemblyName("UnityEngine"));

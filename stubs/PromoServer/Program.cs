@@ -1,11 +1,17 @@
 // Stand-in for the cross-promotion server (AdsWL.Server), which can't be had here.
-// It listens on loopback only; the game reaches it through http_proxy=http://127.0.0.1:PORT.
+// It listens on loopback only; the game reaches it through http_proxy and https_proxy
+// (http://127.0.0.1:PORT). An https request comes as a CONNECT tunnel: it is answered over TLS
+// with a certificate made here for the tunnel's host, written to cert.pem beside the list file
+// for the game to trust (WWW_TRUSTED_CERT).
 // A POST answers {"rc":0,"msg":"ok","data":"<the promo list file>"}; a GET serves the file
 // named by the last part of its URL from the list file's folder.
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
@@ -43,9 +49,21 @@ public static class PromoServer
     private static void Serve(TcpClient client, string listFile)
     {
         using (client)
-        using (NetworkStream stream = client.GetStream())
         {
+            Stream stream = client.GetStream();
             string[] request = ReadLine(stream).Split(' ');
+            if (request[0] == "CONNECT")
+            {
+                while (ReadLine(stream).Length > 0)
+                {
+                }
+                byte[] established = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+                stream.Write(established, 0, established.Length);
+                SslStream tls = new SslStream(stream);
+                tls.AuthenticateAsServer(Certificate(request[1].Split(':')[0], listFile));
+                stream = tls;
+                request = ReadLine(stream).Split(' ');
+            }
             int length = 0;
             string line;
             while ((line = ReadLine(stream)).Length > 0)
@@ -77,6 +95,18 @@ public static class PromoServer
             stream.Write(head, 0, head.Length);
             stream.Write(body, 0, body.Length);
         }
+    }
+
+    private static X509Certificate2 Certificate(string host, string listFile)
+    {
+        using ECDsa key = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+        CertificateRequest request = new CertificateRequest("CN=" + host, key, HashAlgorithmName.SHA256);
+        SubjectAlternativeNameBuilder names = new SubjectAlternativeNameBuilder();
+        names.AddDnsName(host);
+        request.CertificateExtensions.Add(names.Build());
+        X509Certificate2 certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+        File.WriteAllText(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(listFile)), "cert.pem"), certificate.ExportCertificatePem());
+        return certificate;
     }
 
     private static string ReadLine(Stream stream)
