@@ -116,6 +116,7 @@ public class AndroidTests
             Assert.Contains("KdTool.OpenDownload(com.promo.drift)", s.Play("tap 101 51"));
             Assert.Contains("<id>7</id>", File.ReadAllText(Path.Combine(s.DataDir, "WL.wat")));
             Assert.False(File.Exists(Path.Combine(s.DataDir, "g.png")));
+            Assert.True(File.Exists(Environment.GetEnvironmentVariable("WWW_TRUSTED_CERT")));
         }
         finally
         {
