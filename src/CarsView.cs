@@ -688,9 +688,9 @@ public class CarsView : ViewMono
             }
             else
             {
-                // Same hour: starts from a full 24, and the minute and second borrows below reduce
-                // it.
-                h = 24;
+                // Same hour: a full 24 when last is today, and the minute and second borrows below
+                // reduce it; when last is yesterday only the minutes and seconds are left.
+                h = now.Date > last.Date ? 0 : 24;
             }
 
 

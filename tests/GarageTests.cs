@@ -196,6 +196,9 @@ public class GarageTests
         Assert.Contains("btnSign0 btnSignClose", View(shown, "CarsView"));
         Assert.Contains("txtSign1=24:00:00", View(shown, "CarsView"));
         Assert.Contains("txtSign1=23:59:5", View(s.Play("wait 2\nshow"), "CarsView"));
+        // Counted from yesterday's claim in this hour at a later minute: under an hour is left.
+        s.Get("CarsView", "Instance").CalculateTime(DateTime.Today.AddHours(DateTime.Now.Hour - 23).AddSeconds(-1), 1);
+        Assert.Contains("txtSign1=00:", View(s.Play("wait 1\nshow"), "CarsView"));
         string car = View(s.Play("click btnSign0\nshow"), "CarsView");
         Assert.Contains("txtPlayerCoin=960 txtPlayerTickets=1", car);
         Assert.DoesNotContain("imgSign", car);
