@@ -92,7 +92,8 @@ public class MapViewPresenter: ViewPresenterMono<MapViewPresenter, MapView>
         ViewComponent.SetMapBg2Pos(i);
 
         // The type is written onto the current map, so the mode choice must come after the map
-        // choice.
+        // choice. Only mode One turns police on; another choice turns it off.
+        GameMgr.Instance.police = false;
         switch (i)
         {
             case 0:

@@ -304,6 +304,8 @@ public class GarageTests
 
         s.Play("click btnNext\nclick btnType1");
         Assert.False((bool)s.Get("GameMgr", "Instance").police);
+        s.Play("click btnType0\nclick btnType3");
+        Assert.False((bool)s.Get("GameMgr", "Instance").police);
         s.Play("click btnType0");
         Assert.True((bool)s.Get("GameMgr", "Instance").police);
         string race = s.Play("click btnPlay\nshow");
