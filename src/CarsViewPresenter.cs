@@ -387,8 +387,8 @@ public class CarsViewPresenter : ViewPresenterMono<CarsViewPresenter,CarsView>
 
     public void BonusStart()
     {
-        // A ticket is asked for before IsOK is checked, because of the order of the && operands.
-        if(PlayerManager.Instance.GetTickets(1) && ViewComponent.bonus.IsOK)
+        // IsOK is checked before a ticket is asked for, so no ticket is taken while a spin runs.
+        if(ViewComponent.bonus.IsOK && PlayerManager.Instance.GetTickets(1))
         {
             ViewComponent.bonus.StartBonusGame();
             UpdateTickets();
