@@ -66,7 +66,7 @@ public class ViewMono : MonoBehaviour
                 {
                     HandButton(item.gameObject);
                 });
-                ButtonDict.Add(item.name, item);
+                ButtonDict[item.name] = item;
             }
         }
     }
@@ -94,7 +94,7 @@ public class ViewMono : MonoBehaviour
                     Debug.Log(item.name);
                     Debug.LogError(" TextDict has key:" + item.name);
                 }
-                TextDict.Add(item.name, item);
+                TextDict[item.name] = item;
             }
         }
     }
@@ -112,7 +112,7 @@ public class ViewMono : MonoBehaviour
                 {
                     Debug.LogError(" ImgDict has key");
                 }
-                ImgDict.Add(item.name, item);
+                ImgDict[item.name] = item;
             }
         }
     }

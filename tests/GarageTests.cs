@@ -29,6 +29,20 @@ public class GarageTests
         Assert.Contains("txtPlayerCoin=960", first.Play("click btnPlay\nshow"));
         Session again = new Session(first.DataDir);
         Assert.Contains("txtPlayerCoin=960", again.Play("click btnPlay\nshow"));
+
+        // A view whose buttons, texts and images each share a name still wakes whole.
+        Type go = again.Type("UnityEngine.GameObject");
+        dynamic view = Activator.CreateInstance(go, "V", new Type[0]), o = Activator.CreateInstance(go, "ViewObject", new Type[0]);
+        view.SetActive(false);
+        o.transform.SetParent(view.transform, false);
+        foreach (string n in new[] { "btnA", "btnA", "txtA", "txtA", "imgA", "imgA" })
+        {
+            string type = n.StartsWith("btn") ? "Button" : n.StartsWith("txt") ? "Text" : "Image";
+            ((dynamic)Activator.CreateInstance(go, n, new[] { again.Type("UnityEngine.UI." + type) })).transform.SetParent(o.transform, false);
+        }
+        again.Type("ViewMono").GetField("ViewObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(view.AddComponent(again.Type("ViewMono")), o);
+        Assert.DoesNotContain("Exception", Session.Capture(() => view.SetActive(true)));
     }
 
     [Fact]
