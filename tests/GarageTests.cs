@@ -29,6 +29,20 @@ public class GarageTests
         Assert.Contains("txtPlayerCoin=960", first.Play("click btnPlay\nshow"));
         Session again = new Session(first.DataDir);
         Assert.Contains("txtPlayerCoin=960", again.Play("click btnPlay\nshow"));
+
+        // A view whose buttons, texts and images each share a name still wakes whole.
+        Type go = again.Type("UnityEngine.GameObject");
+        dynamic view = Activator.CreateInstance(go, "V", new Type[0]), o = Activator.CreateInstance(go, "ViewObject", new Type[0]);
+        view.SetActive(false);
+        o.transform.SetParent(view.transform, false);
+        foreach (string n in new[] { "btnA", "btnA", "txtA", "txtA", "imgA", "imgA" })
+        {
+            string type = n.StartsWith("btn") ? "Button" : n.StartsWith("txt") ? "Text" : "Image";
+            ((dynamic)Activator.CreateInstance(go, n, new[] { again.Type("UnityEngine.UI." + type) })).transform.SetParent(o.transform, false);
+        }
+        again.Type("ViewMono").GetField("ViewObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(view.AddComponent(again.Type("ViewMono")), o);
+        Assert.DoesNotContain("Exception", Session.Capture(() => view.SetActive(true)));
     }
 
     [Fact]
@@ -196,6 +210,9 @@ public class GarageTests
         Assert.Contains("btnSign0 btnSignClose", View(shown, "CarsView"));
         Assert.Contains("txtSign1=24:00:00", View(shown, "CarsView"));
         Assert.Contains("txtSign1=23:59:5", View(s.Play("wait 2\nshow"), "CarsView"));
+        // Counted from yesterday's claim in this hour at a later minute: under an hour is left.
+        s.Get("CarsView", "Instance").CalculateTime(DateTime.Today.AddHours(DateTime.Now.Hour - 23).AddSeconds(-1), 1);
+        Assert.Contains("txtSign1=00:", View(s.Play("wait 1\nshow"), "CarsView"));
         string car = View(s.Play("click btnSign0\nshow"), "CarsView");
         Assert.Contains("txtPlayerCoin=960 txtPlayerTickets=1", car);
         Assert.DoesNotContain("imgSign", car);
@@ -300,6 +317,8 @@ public class GarageTests
         Assert.Contains("btnMap0 btnMap1", View(s.Play("click btnBack1\nshow"), "MapView"));
 
         s.Play("click btnNext\nclick btnType1");
+        Assert.False((bool)s.Get("GameMgr", "Instance").police);
+        s.Play("click btnType0\nclick btnType3");
         Assert.False((bool)s.Get("GameMgr", "Instance").police);
         s.Play("click btnType0");
         Assert.True((bool)s.Get("GameMgr", "Instance").police);
