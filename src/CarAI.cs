@@ -277,20 +277,20 @@ public class CarAI : AI {
 
 
     /// <summary>
-    /// Both rays run along world +z and -z whatever the car's facing, up to 10 units, against the
-    /// lm layers. A hit ahead sets minSpeed and a hit behind sets addSpeed.
+    /// Both rays run along the car's own facing, ahead and behind, up to 10 units, against the lm
+    /// layers. A hit ahead sets minSpeed and a hit behind sets addSpeed.
     /// </summary>
     private void RayHit()
     {
         RaycastHit hit;
-        if (Physics.Raycast(transform.position, Vector3.forward, out hit, 10,lm))
+        if (Physics.Raycast(transform.position, transform.forward, out hit, 10,lm))
         {
             minSpeed = true;
         }
         else {
             minSpeed = false;
         }
-        if (Physics.Raycast(transform.position, Vector3.back, out hit, 10,lm))
+        if (Physics.Raycast(transform.position, -transform.forward, out hit, 10,lm))
         {
             addSpeed = true;
         }

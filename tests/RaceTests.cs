@@ -186,6 +186,12 @@ public class RaceTests
             }
         }
         Assert.True(changed && slowed);
+        // The farthest oncoming car slows for a car put ahead of it, at a lower z, not speeding up into it.
+        dynamic[] on = ((IEnumerable<object>)pool.caraiActive).Select(c => (dynamic)c).Where(c => (int)c.way < 2)
+            .OrderBy(c => -(float)c.transform.position.z).ToArray();
+        on[1].transform.position = on[0].transform.position + on[0].transform.forward * 6;
+        s.Play("wait 0.3");
+        Assert.True(on[0].minSpeed && !on[0].addSpeed);
     }
 
     [Fact]
