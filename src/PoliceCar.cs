@@ -181,6 +181,10 @@ public class PoliceCar : MonoBehaviour {
             {
                 Debug.DrawRay(roadWays[i].position, Vector3.forward * hit[i].distance, Color.red);
             }
+            else
+            {
+                hit[i].distance = 1000;
+            }
         }
     }
 

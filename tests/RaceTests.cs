@@ -142,8 +142,14 @@ public class RaceTests
         Assert.False(police.gameObject.activeSelf);
         Assert.Contains("sound: siren", s.Play("wait 0.5"));
         Assert.InRange((float)(car.transform.position.z - police.transform.position.z), 18, 23);
+        // It heads for a lane with no traffic ahead, when there is one.
+        s.Play("wait 4.5");
+        foreach (dynamic ai in s.Get("PoolW", "Instance").caraiActive)
+        {
+            Assert.False((int)ai.way == (int)police.roadId && (float)ai.transform.position.z > (float)police.transform.position.z);
+        }
         // It gains 5 a second with no cap, so it falls back at first, then closes in.
-        s.Play("wait 6");
+        s.Play("wait 1.5");
         float gap = car.transform.position.z - police.transform.position.z;
         s.Play("wait 3");
         Assert.InRange((float)police.speed, 65, 75);
