@@ -310,9 +310,9 @@ public class LineCarControl : MonoBehaviour
             }
             if (GameMgr.Instance.currentCameraParentIndex == 0)
             {
-                // At steer 0 this multiplies speed by acos(0) ≈ 1.571, and at full steer by about
-                // 1.288.
-                transform.Translate(Vector3.forward * Time.deltaTime * speed * Mathf.Acos(6.28f * (16 * steer / 360f)));
+                // At steer 0 this multiplies speed by acos(0) ≈ 1.571, and at full steer either way by
+                // about 1.288.
+                transform.Translate(Vector3.forward * Time.deltaTime * speed * Mathf.Acos(6.28f * (16 * Mathf.Abs(steer) / 360f)));
             }
             else
             {

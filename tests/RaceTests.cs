@@ -54,6 +54,12 @@ public class RaceTests
         Assert.Matches("txtCurrentGear=[2-5] txtDis=0\\.[0-9]", hud);
         Assert.True((float)car.transform.position.x > 1);
         Assert.Contains("imgHighSpeed", s.Play("tilt 0\nwait 1.5\nshow"));
+        // Steering right or left slows the forward run alike.
+        float z = car.transform.position.z;
+        s.Play("tilt 1\nwait 0.2");
+        float right = car.transform.position.z - z;
+        s.Play("tilt -1\nwait 0.2");
+        Assert.Equal(right, (float)car.transform.position.z - z - right, 0.5);
         Assert.Contains("sound: Car_Horn2", s.Play("down btnHorn\nup btnHorn"));
         s.Play("down btnCamera\nup btnCamera\nwait 0.1");
         Assert.Equal(1, (int)Mgr(s).currentCameraParentIndex);
