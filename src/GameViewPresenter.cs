@@ -46,7 +46,10 @@ public class GameViewPresenter : ViewPresenterMono<GameViewPresenter,GameView>
                 UseFull(b4);
                 break;
             case ViewEvent.Horn:
-                SoundManager.Instance.PlayAudio("Car_Horn2");
+                if (bool.Parse(o.ToString()))
+                {
+                    SoundManager.Instance.PlayAudio("Car_Horn2");
+                }
                 break;
             case ViewEvent.CameraChange:
                 // CameraChange needs a real boxed bool, unlike the parsed cases above.

@@ -60,7 +60,8 @@ public class RaceTests
         float right = car.transform.position.z - z;
         s.Play("tilt -1\nwait 0.2");
         Assert.Equal(right, (float)car.transform.position.z - z - right, 0.5);
-        Assert.Contains("sound: Car_Horn2", s.Play("down btnHorn\nup btnHorn"));
+        Assert.Contains("sound: Car_Horn2", s.Play("down btnHorn"));
+        Assert.DoesNotContain("Car_Horn2", s.Play("up btnHorn"));
         s.Play("down btnCamera\nup btnCamera\nwait 0.1");
         Assert.Equal(1, (int)Mgr(s).currentCameraParentIndex);
         Assert.Equal("CameraFollow2", (string)car.cameraContnier.parent.name);
