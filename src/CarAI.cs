@@ -271,6 +271,7 @@ public class CarAI : AI {
             lightYellow.SetActive(true);
             yield return new WaitForSeconds(0.1f);
             lightYellow.SetActive(false);
+            yield return new WaitForSeconds(0.1f);
         }
     }
 

@@ -415,8 +415,7 @@ public class GameMgr
     }
 
     /// <summary>
-    /// Per-view body tilt. On view 0 motorbikes get a -15 roll; index 3 has no case and keeps the
-    /// previous values.
+    /// Per-view body tilt. On view 0 motorbikes get a -15 roll.
     /// </summary>
     private void SetCarBodyRotate(int index)
     {
@@ -444,7 +443,7 @@ public class GameMgr
                 lineCarControl.bodyRotationX = 2f;
                 lineCarControl.bodyRotationZ = 4f;
                 break;
-            case 4:
+            case 3:
                 lineCarControl.bodyRotationY = 4f;
                 lineCarControl.bodyRotationX = 2f;
                 lineCarControl.bodyRotationZ = 4f;

@@ -358,9 +358,9 @@ public class LineCarControl : MonoBehaviour
 
         if (m_GearNum == 0)
         {
-            // Gear 0 sweeps from 131 toward -70 as its factor falls. The other gears start at
-            // their own angle and move toward -70 as the factor rises.
-            gearPoniterAngleZ = Mathf.Lerp(131, -70, 1 - m_GearFactor);
+            // Each gear starts at its own angle, gear 0 at 131, and moves toward -70 as the factor
+            // rises.
+            gearPoniterAngleZ = Mathf.Lerp(131, -70, m_GearFactor);
         }
         else if (m_GearNum == 1)
         {
