@@ -226,7 +226,6 @@ public class LineCarControl : MonoBehaviour
         if (useFull)
         {
             speed += Time.deltaTime * 10;
-            Fuel -= Time.deltaTime;
             // The branches flip only the signs of bodyRotationX and camerZ. Their magnitudes stay
             // as set.
             bodyRotationX = -(bodyRotationX > 0 ? bodyRotationX : -bodyRotationX);
@@ -311,9 +310,9 @@ public class LineCarControl : MonoBehaviour
             }
             if (GameMgr.Instance.currentCameraParentIndex == 0)
             {
-                // At steer 0 this multiplies speed by acos(0) ≈ 1.571, and at full steer by about
-                // 1.288.
-                transform.Translate(Vector3.forward * Time.deltaTime * speed * Mathf.Acos(6.28f * (16 * steer / 360f)));
+                // At steer 0 this multiplies speed by acos(0) ≈ 1.571, and at full steer either way by
+                // about 1.288.
+                transform.Translate(Vector3.forward * Time.deltaTime * speed * Mathf.Acos(6.28f * (16 * Mathf.Abs(steer) / 360f)));
             }
             else
             {
@@ -359,9 +358,9 @@ public class LineCarControl : MonoBehaviour
 
         if (m_GearNum == 0)
         {
-            // Gear 0 sweeps from 131 toward -70 as its factor falls. The other gears start at
-            // their own angle and move toward -70 as the factor rises.
-            gearPoniterAngleZ = Mathf.Lerp(131, -70, 1 - m_GearFactor);
+            // Each gear starts at its own angle, gear 0 at 131, and moves toward -70 as the factor
+            // rises.
+            gearPoniterAngleZ = Mathf.Lerp(131, -70, m_GearFactor);
         }
         else if (m_GearNum == 1)
         {

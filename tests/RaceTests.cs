@@ -54,7 +54,14 @@ public class RaceTests
         Assert.Matches("txtCurrentGear=[2-5] txtDis=0\\.[0-9]", hud);
         Assert.True((float)car.transform.position.x > 1);
         Assert.Contains("imgHighSpeed", s.Play("tilt 0\nwait 1.5\nshow"));
-        Assert.Contains("sound: Car_Horn2", s.Play("down btnHorn\nup btnHorn"));
+        // Steering right or left slows the forward run alike.
+        float z = car.transform.position.z;
+        s.Play("tilt 1\nwait 0.2");
+        float right = car.transform.position.z - z;
+        s.Play("tilt -1\nwait 0.2");
+        Assert.Equal(right, (float)car.transform.position.z - z - right, 0.5);
+        Assert.Contains("sound: Car_Horn2", s.Play("down btnHorn"));
+        Assert.DoesNotContain("Car_Horn2", s.Play("up btnHorn"));
         s.Play("down btnCamera\nup btnCamera\nwait 0.1");
         Assert.Equal(1, (int)Mgr(s).currentCameraParentIndex);
         Assert.Equal("CameraFollow2", (string)car.cameraContnier.parent.name);
@@ -69,6 +76,9 @@ public class RaceTests
         Assert.Equal(140f, (float)car.MaxSpeed);
         Assert.True(car.flame.activeSelf);
         Assert.Matches("imgFull=0\\.[23]", s.Play("show"));
+        // The tank of 4 drains at 1 a second: boosting still at 2.5 s, over by 4.5 s.
+        s.Play("wait 2");
+        Assert.Equal(140f, (float)car.MaxSpeed);
         s.Play("wait 2");
         Assert.Equal(120f, (float)car.MaxSpeed);
         Assert.False(car.flame.activeSelf);
@@ -142,8 +152,14 @@ public class RaceTests
         Assert.False(police.gameObject.activeSelf);
         Assert.Contains("sound: siren", s.Play("wait 0.5"));
         Assert.InRange((float)(car.transform.position.z - police.transform.position.z), 18, 23);
+        // It heads for a lane with no traffic ahead, when there is one.
+        s.Play("wait 4.5");
+        foreach (dynamic ai in s.Get("PoolW", "Instance").caraiActive)
+        {
+            Assert.False((int)ai.way == (int)police.roadId && (float)ai.transform.position.z > (float)police.transform.position.z);
+        }
         // It gains 5 a second with no cap, so it falls back at first, then closes in.
-        s.Play("wait 6");
+        s.Play("wait 1.5");
         float gap = car.transform.position.z - police.transform.position.z;
         s.Play("wait 3");
         Assert.InRange((float)police.speed, 65, 75);
@@ -186,6 +202,12 @@ public class RaceTests
             }
         }
         Assert.True(changed && slowed);
+        // The farthest oncoming car slows for a car put ahead of it, at a lower z, not speeding up into it.
+        dynamic[] on = ((IEnumerable<object>)pool.caraiActive).Select(c => (dynamic)c).Where(c => (int)c.way < 2)
+            .OrderBy(c => -(float)c.transform.position.z).ToArray();
+        on[1].transform.position = on[0].transform.position + on[0].transform.forward * 6;
+        s.Play("wait 0.3");
+        Assert.True(on[0].minSpeed && !on[0].addSpeed);
     }
 
     [Fact]
