@@ -226,6 +226,7 @@ public class LineCarControl : MonoBehaviour
         if (useFull)
         {
             speed += Time.deltaTime * 10;
+            Fuel -= Time.deltaTime;
             // The branches flip only the signs of bodyRotationX and camerZ. Their magnitudes stay
             // as set.
             bodyRotationX = -(bodyRotationX > 0 ? bodyRotationX : -bodyRotationX);

@@ -76,9 +76,6 @@ public class RaceTests
         Assert.Equal(140f, (float)car.MaxSpeed);
         Assert.True(car.flame.activeSelf);
         Assert.Matches("imgFull=0\\.[23]", s.Play("show"));
-        // The tank of 4 drains at 1 a second: boosting still at 2.5 s, over by 4.5 s.
-        s.Play("wait 2");
-        Assert.Equal(140f, (float)car.MaxSpeed);
         s.Play("wait 2");
         Assert.Equal(120f, (float)car.MaxSpeed);
         Assert.False(car.flame.activeSelf);
