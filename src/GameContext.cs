@@ -16,7 +16,7 @@ public class GameContext : MonoBehaviour
         Screen.sleepTimeout = -1;
         if (gameContext)
         {
-            Destroy(base.gameObject);
+            Destroy(gameObject);
             return;
         }
         gameContext = this;

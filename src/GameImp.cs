@@ -33,17 +33,17 @@ public class GameImp : GameInterface
 			if (SceneManager.GetActiveScene().name != "Garage")
 			{
 				AdsManager.HideBanner();
-				ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.ShowPanel();
-				ViewPresenterMono<GameViewPresenter, GameView>.Instance.ShowPanel();
-				ViewPresenterMono<OverViewPresenter, OverView>.Instance.HidePanel();
+				GameInfoViewPresenter.Instance.ShowPanel();
+				GameViewPresenter.Instance.ShowPanel();
+				OverViewPresenter.Instance.HidePanel();
 				GameMgr.Instance.CotinueGame();
 			}
 			else
 			{
 				PlayerManager.Instance.player.Coins += 2000;
-				ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得 " + 2000 + " 钻石.");
-				ViewPresenterMono<CarsViewPresenter, CarsView>.Instance.UpdateCoin();
-				ViewPresenterMono<MapViewPresenter, MapView>.Instance.UpdateCoins();
+				TipViewPresenter.Instance.UpdateTipMessage("获得 " + 2000 + " 钻石.");
+				CarsViewPresenter.Instance.UpdateCoin();
+				MapViewPresenter.Instance.UpdateCoins();
 			}
 		}
 	}

@@ -10,15 +10,15 @@ public class GameInterfaceImp : GameInterface
     {
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Garage")
         {
-            ViewPresenterMono<OverViewPresenter, OverView>.Instance.HidePanel();
+            OverViewPresenter.Instance.HidePanel();
             GameMgr.Instance.CotinueGame();
             return;
         }
         // In the Garage the reward is a flat 5000 coins, then both coin displays are refreshed.
         PlayerManager.Instance.player.Coins += 5000;
         
-        ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得 " + 5000 + " 钻石.");
-        ViewPresenterMono<CarsViewPresenter, CarsView>.Instance.UpdateCoin();
-        ViewPresenterMono<MapViewPresenter, MapView>.Instance.UpdateCoins();
+        TipViewPresenter.Instance.UpdateTipMessage("获得 " + 5000 + " 钻石.");
+        CarsViewPresenter.Instance.UpdateCoin();
+        MapViewPresenter.Instance.UpdateCoins();
     }
 }

@@ -121,9 +121,9 @@ public class GameMgr
         tran = cameraParent[currentCameraParentIndex];
         SetCarBodyRotate(currentCameraParentIndex);
         follow3 = GamePlay.Instance.follow;
-        ViewPresenterMono<GameViewPresenter, GameView>.Instance.UpdateFull(lineCarControl.Fuel);
-        ViewPresenterMono<PauseViewPresenter, PauseView>.Instance.SetDefController();
-        ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.ShowTimeOrDisantce(MapManager.Instance.currentMap.type == Map.Type.Timer);
+        GameViewPresenter.Instance.UpdateFull(lineCarControl.Fuel);
+        PauseViewPresenter.Instance.SetDefController();
+        GameInfoViewPresenter.Instance.ShowTimeOrDisantce(MapManager.Instance.currentMap.type == Map.Type.Timer);
         lineCarControl.rigi.isKinematic = false;
         lineCarControl.collider.isTrigger = false;
         lineCarControl.useFull = false;
@@ -154,7 +154,7 @@ public class GameMgr
             if (lineCarControl.Fuel > 0f)
             {
                 lineCarControl.Fuel -= Time.deltaTime;
-                ViewPresenterMono<GameViewPresenter, GameView>.Instance.UpdateFull(lineCarControl.Fuel);
+                GameViewPresenter.Instance.UpdateFull(lineCarControl.Fuel);
             }
         }
         else
@@ -164,7 +164,7 @@ public class GameMgr
             {
                 lineCarControl.Fuel = CarManager.Instance.currentCar.Fuel;
             }
-            ViewPresenterMono<GameViewPresenter, GameView>.Instance.UpdateFull(lineCarControl.Fuel);
+            GameViewPresenter.Instance.UpdateFull(lineCarControl.Fuel);
         }
         UpdateCurrentSpeed();
         // The third camera tracks the car's z at GamePlay.follow's offset.
@@ -193,7 +193,7 @@ public class GameMgr
         startPlayTime = Time.time;
         Time.timeScale = 1f;
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
-        ViewPresenterMono<PauseViewPresenter, PauseView>.Instance.SetDefController();
+        PauseViewPresenter.Instance.SetDefController();
         lineCarControl.rigi.isKinematic = false;
         lineCarControl.collider.isTrigger = false;
         time = 60;
@@ -212,18 +212,18 @@ public class GameMgr
 
     public void UpdateScore()
     {
-        ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.UpdateScore(score);
+        GameInfoViewPresenter.Instance.UpdateScore(score);
     }
 
     public void UpdateCurrentSpeed()
     {
-        ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.UpdateCurrentSpeed(currentSpeed);
-        ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.UpdateGear(lineCarControl.m_GearNum);
+        GameInfoViewPresenter.Instance.UpdateCurrentSpeed(currentSpeed);
+        GameInfoViewPresenter.Instance.UpdateGear(lineCarControl.m_GearNum);
     }
 
     public void UpdateDistance()
     {
-        ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.UpdateDistance(distance);
+        GameInfoViewPresenter.Instance.UpdateDistance(distance);
         if (MapManager.Instance.currentMap.type == Map.Type.Timer)
         {
             UpdateTime();
@@ -243,7 +243,7 @@ public class GameMgr
             {
                 time--;
                 timer = 1f;
-                ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.UpdateTime(time);
+                GameInfoViewPresenter.Instance.UpdateTime(time);
                 if (time <= 0)
                 {
                     CarTimeOver();
@@ -258,7 +258,7 @@ public class GameMgr
             // Subtracting 1 instead of resetting keeps the remainder, so long frames don't lose
             // time.
             timer -= 1f;
-            ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.UpdateTime(time);
+            GameInfoViewPresenter.Instance.UpdateTime(time);
         }
     }
 
@@ -280,7 +280,7 @@ public class GameMgr
                     coins = 2;
                 }
                 PlayerManager.Instance.AddCoins(coins);
-                ViewPresenterMono<OverViewPresenter, OverView>.Instance.UpdateOverInfo(score, coins, PlayerManager.Instance.player.Score0, distance, miss, highSpeedAll);
+                OverViewPresenter.Instance.UpdateOverInfo(score, coins, PlayerManager.Instance.player.Score0, distance, miss, highSpeedAll);
                 break;
             case Map.Type.Two:
                 if (score > PlayerManager.Instance.player.Score1)
@@ -292,7 +292,7 @@ public class GameMgr
                     coins = 2;
                 }
                 PlayerManager.Instance.AddCoins(coins);
-                ViewPresenterMono<OverViewPresenter, OverView>.Instance.UpdateOverInfo(score, coins, PlayerManager.Instance.player.Score1, distance, miss, highSpeedAll);
+                OverViewPresenter.Instance.UpdateOverInfo(score, coins, PlayerManager.Instance.player.Score1, distance, miss, highSpeedAll);
                 break;
             case Map.Type.Timer:
                 if (score > PlayerManager.Instance.player.Score2)
@@ -304,7 +304,7 @@ public class GameMgr
                     coins = 2;
                 }
                 PlayerManager.Instance.AddCoins(coins);
-                ViewPresenterMono<OverViewPresenter, OverView>.Instance.UpdateOverInfo(score, coins, PlayerManager.Instance.player.Score2, distance, miss, highSpeedAll);
+                OverViewPresenter.Instance.UpdateOverInfo(score, coins, PlayerManager.Instance.player.Score2, distance, miss, highSpeedAll);
                 break;
         }
         PoolW.Instance.HideAICar(obj);
@@ -313,7 +313,7 @@ public class GameMgr
 
     public void ShowOverDelay()
     {
-        ViewPresenterMono<OverViewPresenter, OverView>.Instance.ShowPanel();
+        OverViewPresenter.Instance.ShowPanel();
     }
 
     /// <summary>
@@ -326,8 +326,8 @@ public class GameMgr
             PlayerManager.Instance.player.Score2 = score;
         }
         PlayerManager.Instance.AddCoins(coins);
-        ViewPresenterMono<OverViewPresenter, OverView>.Instance.UpdateOverInfo(score, coins, PlayerManager.Instance.player.Score2, distance, miss, highSpeedAll);
-        GameManager.GameOver(ViewPresenterMono<OverViewPresenter, OverView>.Instance.Show);
+        OverViewPresenter.Instance.UpdateOverInfo(score, coins, PlayerManager.Instance.player.Score2, distance, miss, highSpeedAll);
+        GameManager.GameOver(OverViewPresenter.Instance.Show);
     }
 
     /// <summary>
@@ -467,13 +467,13 @@ public class GameMgr
         if (currentSpeed >= 80f)
         {
             highSpeedOnce += Time.deltaTime;
-            ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.UpdateHighSpeed(highSpeedOnce);
-            ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.ShowOrHideHighSpeed(true);
+            GameInfoViewPresenter.Instance.UpdateHighSpeed(highSpeedOnce);
+            GameInfoViewPresenter.Instance.ShowOrHideHighSpeed(true);
         }
         else
         {
             highSpeedOnce = 0f;
-            ViewPresenterMono<GameInfoViewPresenter, GameInfoView>.Instance.ShowOrHideHighSpeed(false);
+            GameInfoViewPresenter.Instance.ShowOrHideHighSpeed(false);
         }
     }
 }

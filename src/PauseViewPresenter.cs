@@ -127,8 +127,8 @@ public class PauseViewPresenter : ViewPresenterMono<PauseViewPresenter,PauseView
         // Hiding first re-enables the audio sources before the game panels return and time
         // restarts.
         HidePanel();
-       ViewPresenterMono<GameInfoViewPresenter,GameInfoView>.Instance.ShowPanel();
-       ViewPresenterMono<GameViewPresenter,GameView>.Instance.ShowPanel();
+       GameInfoViewPresenter.Instance.ShowPanel();
+       GameViewPresenter.Instance.ShowPanel();
         // Pausing set the time scale to 0; resuming puts it back to normal speed.
         Time.timeScale = 1;
         AdsManager.HideBanner();

@@ -307,13 +307,13 @@ public class ShopView : ViewMono {
         }
         if (re == "1000")
         {
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("解锁车辆成功!");            
+            TipViewPresenter.Instance.UpdateTipMessage("解锁车辆成功!");            
             for(int i = 0; i < CarManager.Instance.cars.Count; i++){
                 CarManager.Instance.cars[i].Locked = false;
             }
             if (SceneManager.GetActiveScene().buildIndex != 0)
             {
-                ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("解锁这辆车成功!");
+                TipViewPresenter.Instance.UpdateTipMessage("解锁这辆车成功!");
                 CarManager.Instance.cars[RecoCarView.Instance.car].Locked = false;
                 CarManager.Instance.currentCar = CarManager.Instance.cars[RecoCarView.Instance.car];
                 AdsManager.HideBanner();
@@ -323,49 +323,49 @@ public class ShopView : ViewMono {
             PlayerManager.Instance.player.IsGetedGift = true;
         }else if (re == "200"){
             PlayerManager.Instance.player.Coins += 210;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得210钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得210钻石");
         }else if(re == "300"){
             PlayerManager.Instance.player.Coins += 340;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得340钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得340钻石");
         }else if(re == "500"){
             PlayerManager.Instance.player.Coins += 600;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得600钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得600钻石");
         }else if(re == "800"){
             PlayerManager.Instance.player.Coins += 950;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得950钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得950钻石");
         }else if(re == "1500"){
             PlayerManager.Instance.player.Coins += 2000;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得2000钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得2000钻石");
         }else if(re == "2000"){
             PlayerManager.Instance.player.Coins += 3500;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得3500钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得3500钻石");
         }else if(re == "3000"){
             PlayerManager.Instance.player.Coins += 7500;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得7500钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得7500钻石");
         }else if(re == "钻石340个"){
             PlayerManager.Instance.player.Coins += 340;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得340钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得340钻石");
         }else if(re == "钻石210个"){
             PlayerManager.Instance.player.Coins += 210;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得210钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得210钻石");
         }else if (re == "钻石950个")
         {
             PlayerManager.Instance.player.Coins += 950;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得950钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得950钻石");
         }else if(re == "钻石7500个"){
             PlayerManager.Instance.player.Coins += 7500;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得7500钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得7500钻石");
         }
 
         else if (re == "特惠礼包")
         {
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("解锁车辆成功!");            
+            TipViewPresenter.Instance.UpdateTipMessage("解锁车辆成功!");            
             for(int i = 0; i < CarManager.Instance.cars.Count; i++){
                 CarManager.Instance.cars[i].Locked = false;
             }
             if (SceneManager.GetActiveScene().buildIndex != 0)
             {
-                ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("解锁这辆车成功!");
+                TipViewPresenter.Instance.UpdateTipMessage("解锁这辆车成功!");
                 CarManager.Instance.cars[RecoCarView.Instance.car].Locked = false;
                 CarManager.Instance.currentCar = CarManager.Instance.cars[RecoCarView.Instance.car];
                 AdsManager.HideBanner();
@@ -379,7 +379,7 @@ public class ShopView : ViewMono {
 		else if (re == "钻石100")
 		{
 			PlayerManager.Instance.player.Coins += 100;
-			ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得100钻石");
+			TipViewPresenter.Instance.UpdateTipMessage("获得100钻石");
             string y = DateTime.Today.Year.ToString();
             string m = DateTime.Today.Month.ToString();
             string d = DateTime.Today.Day.ToString();
@@ -391,18 +391,18 @@ public class ShopView : ViewMono {
        else if (re == "钻石3500个")
         {
             PlayerManager.Instance.player.Coins += 3500;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得3500钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得3500钻石");
         }	  
         else if (re == "钻石2000个")
         {
             PlayerManager.Instance.player.Coins += 2000;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得2000钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得2000钻石");
         }
         
         else if (re == "钻石600个")
         {
             PlayerManager.Instance.player.Coins += 600;
-            ViewPresenterMono<TipViewPresenter, TipView>.Instance.UpdateTipMessage("获得600钻石");
+            TipViewPresenter.Instance.UpdateTipMessage("获得600钻石");
         }
         else if (re == "adfalse")
         {
