@@ -12,8 +12,8 @@ public class GameContext : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        // -1 keeps the screen from dimming while the game runs.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen from dimming while the game runs.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         if (gameContext)
         {
             Destroy(gameObject);

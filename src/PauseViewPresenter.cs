@@ -71,7 +71,7 @@ public class PauseViewPresenter : ViewPresenterMono<PauseViewPresenter,PauseView
                 GameManager.ShowLeaderboardsRequested();
                 break;
             case ViewEvent.Game1:
-                GameManager.OpenDownload("com.city.real.drift.racing.driving.iracing");
+                GameManager.OpenDownload(GameDownload.game1);
                 break;
             case ViewEvent.Level:
                 var score = OverViewPresenter.Instance.Score();

@@ -11,7 +11,7 @@ public class PopularizeViewPresenter : ViewPresenterMono<PopularizeViewPresenter
         switch (ve)
         {
             case ViewEvent.Game3:
-                GameManager.OpenDownload("com.city.drift.race.cdr");
+                GameManager.OpenDownload(GameDownload.game3);
                 break;
         }
     }

@@ -25,10 +25,10 @@ public class ShareViewPresenter : ViewPresenterMono<ShareViewPresenter, ShareVie
         switch (ve)
         {
             case ViewEvent.Game1:
-                GameManager.OpenDownload("com.city.real.drift.racing.driving.iracing");
+                GameManager.OpenDownload(GameDownload.game1);
                 break;
             case ViewEvent.Game2:
-                GameManager.OpenDownload("com.real.drift.racing.rdr");
+                GameManager.OpenDownload(GameDownload.game2);
                 break;
             default:
                 // Any event other than the two store links throws, and the click sound is then
