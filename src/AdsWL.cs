@@ -50,9 +50,8 @@ public class AdsWL
 			{ "AdsWLVersion", "" + gameWLManager.id },
 			{ "orientation", (Screen.width > Screen.height ? "landscape" : "portrait") ?? "" },
 		};
-		byte[] bytes;
 		var json = JsonMapper.ToJson (table);
-		bytes = Encoding.UTF8.GetBytes (json);
+		byte[] bytes = Encoding.UTF8.GetBytes (json);
 		WWW www_instance = new WWW (Server, bytes);
 		yield return www_instance;
 		if (www_instance.error != null) {

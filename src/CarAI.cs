@@ -249,7 +249,7 @@ public class CarAI : AI {
         if (col.gameObject.tag == "Player")
         {
             // Vector3.forward is world +z here, not the car's own facing.
-            rig.velocity = (15) * Vector3.forward;
+            rig.velocity = 15 * Vector3.forward;
         }
     }
 

@@ -489,8 +489,7 @@ public class CarsView : ViewMono
     public void ShowCar(int id)
     {
         DestroyCar();
-        GameObject obj = GameObject.Instantiate(GameContext.gameContext.prefabs[id]);
-        CurrCarObj = obj;
+        CurrCarObj = GameObject.Instantiate(GameContext.gameContext.prefabs[id]);
         // The preview must not be a second audio listener or fall under physics, so the listener
         // is disabled and the body is made kinematic.
         CurrCarObj.GetComponent<AudioListener>().enabled = false;

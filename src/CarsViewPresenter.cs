@@ -56,8 +56,7 @@ public class CarsViewPresenter : ViewPresenterMono<CarsViewPresenter,CarsView>
 			case ViewEvent.Sign://签到
 				// The payload must be a boxed int with the reward day index 0 to 6; any other type
 				// throws on unboxing.
-				int sign = (int)o;
-				GetSignAward(sign);
+				GetSignAward((int)o);
 				break;
 			case ViewEvent.Back://返回按钮
                 HidePanel();
@@ -136,8 +135,7 @@ public class CarsViewPresenter : ViewPresenterMono<CarsViewPresenter,CarsView>
                 ApplyColor();
                 break;
             case ViewEvent.Upgrade:
-                int upgrade = (int)o;
-                Upgrade(upgrade);
+                Upgrade((int)o);
                 break;
             case ViewEvent.Bonus:
                 BonusStart();

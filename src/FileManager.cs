@@ -48,7 +48,7 @@ public class FileManager
 	{ 
 		//打开文件流 
 		Debug.Log ("ReadFile");
-		FileStream fileStream = new FileStream (filePath, FileMode.Open, FileAccess.Read); ;
+		FileStream fileStream = new FileStream (filePath, FileMode.Open, FileAccess.Read);
 
 		//定义字节数组 
 		byte[] bytes = new byte[fileStream.Length];

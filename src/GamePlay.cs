@@ -76,7 +76,7 @@ public class GamePlay : MonoBehaviour
         {
             if (policeCar && !policeCar.gameObject.activeSelf)
             {
-                Vector3 pos; ;
+                Vector3 pos;
                 pos.x = transform.position.x;
                 pos.y = transform.position.y;
                 pos.z = GameMgr.Instance.lineCarControl.transform.position.z - 20;

@@ -17,20 +17,16 @@ public class GameViewPresenter : ViewPresenterMono<GameViewPresenter,GameView>
         switch (ve)
         {
             case ViewEvent.Left:
-                bool b = bool.Parse(o.ToString());
-                UseLeftController(b);
+                UseLeftController(bool.Parse(o.ToString()));
                 break;
             case ViewEvent.Right:
-                bool b1 = bool.Parse(o.ToString());
-                UseRightController(b1);
+                UseRightController(bool.Parse(o.ToString()));
                 break;
             case ViewEvent.Brake:
-                bool b2 = bool.Parse(o.ToString());
-                SetBrakeState(b2);
+                SetBrakeState(bool.Parse(o.ToString()));
                 break;
             case ViewEvent.Throttle:
-                bool b3 = bool.Parse(o.ToString());
-                SetThrottle(b3);
+                SetThrottle(bool.Parse(o.ToString()));
                 break;
             case ViewEvent.Pause:
                 HidePanel();
@@ -42,8 +38,7 @@ public class GameViewPresenter : ViewPresenterMono<GameViewPresenter,GameView>
                 AdsManager.ShowBanner();
                 break;
             case ViewEvent.Full:
-                bool b4 = bool.Parse(o.ToString());
-                UseFull(b4);
+                UseFull(bool.Parse(o.ToString()));
                 break;
             case ViewEvent.Horn:
                 if (bool.Parse(o.ToString()))

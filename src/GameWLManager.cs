@@ -25,7 +25,7 @@ public class GameWLManager
 	{
 		FileManager fileManager = new FileManager ();
 		for (int j = 0; j < gameWLS.Count; j++) {
-			GameWL gameWl = ((GameWL)gameWLS [j]);
+			GameWL gameWl = (GameWL)gameWLS [j];
 			if (gameWl.texture != null) {
 				Texture2D.Destroy (gameWl.texture);
 			}

@@ -37,9 +37,9 @@ public class LcAds : MonoBehaviour
 			Debug.Log (e.ToString ());
 		}
 		StartCoroutine (adsWL.getAds ());
-		gameImgTmp = (Texture2D)Instantiate (gameImg);
+		gameImgTmp = Instantiate (gameImg);
 		TextureScale.Bilinear (gameImgTmp, (int)(60 * xScale), (int)(60 * yScale));
-		gameCloseTmp = (Texture2D)Instantiate (gameClose);
+		gameCloseTmp = Instantiate (gameClose);
 		TextureScale.Bilinear (gameCloseTmp, (int)(45 * xScale), (int)(46 * yScale));
 	}
 
@@ -134,7 +134,6 @@ public class LcAds : MonoBehaviour
 
 	void ShowAdsFullads (GameWL gamewl)
 	{
-		FileManager fileManager = new FileManager ();
 		Texture2D tmpTex2D = null;
 		if (gamewl.texture == null) {
 			tmpTex2D = gameImgTmp;
@@ -159,7 +158,6 @@ public class LcAds : MonoBehaviour
 
 	void ShowAdsBtn (GameWL gamewl)
 	{
-		FileManager fileManager = new FileManager ();
 		Texture2D tmpTex2D = null;
 		if (gamewl.texture == null) {
 			tmpTex2D = gameImgTmp;

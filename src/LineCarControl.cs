@@ -401,8 +401,8 @@ public class LineCarControl : MonoBehaviour
 
 
 
-        float upgearlimit = (0.2f) * (m_GearNum + 1);
-        float downgearlimit = (0.2f) * (m_GearNum);
+        float upgearlimit = 0.2f * (m_GearNum + 1);
+        float downgearlimit = 0.2f * m_GearNum;
 
         if (m_GearNum > 0 && f < downgearlimit)
         {
@@ -434,7 +434,7 @@ public class LineCarControl : MonoBehaviour
 
     private void CalculateGearFactor()
     {
-        float f = ((1) / (float)NoOfGears);
+        float f = 1f / NoOfGears;
         // Position inside the current gear's band, smoothed at a rate of 5 per second.
         float targetGearFactor = Mathf.InverseLerp(f * m_GearNum, f * (m_GearNum + 1), Mathf.Abs(CurrentSpeed / MaxSpeed));
         m_GearFactor = Mathf.Lerp(m_GearFactor, targetGearFactor, Time.deltaTime * 5f);

@@ -32,16 +32,13 @@ public class MapViewPresenter: ViewPresenterMono<MapViewPresenter, MapView>
 
             case ViewEvent.Locked:
                 // The payload must be a boxed int index into mapList.
-                int locked = (int)o;
-                UnLockedMap(locked);
+                UnLockedMap((int)o);
                 break;
             case ViewEvent.SelectedMap:
-                int selected = (int)o;
-                SelectedMap(selected);
+                SelectedMap((int)o);
                 break;
             case ViewEvent.SelectedType:
-                int type = (int)o;
-                SelectedType(type);
+                SelectedType((int)o);
                 break;
             case ViewEvent.FreeCoins:
                 AdsManager.ShowRewardAds();

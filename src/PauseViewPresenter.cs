@@ -50,15 +50,14 @@ public class PauseViewPresenter : ViewPresenterMono<PauseViewPresenter,PauseView
                 SetManager.Instance.SetUseMirrors(SetManager.Instance.UseMirrors);
                 break;
             case ViewEvent.CameraChange:
-                int i2 = (int)o;
-                SetManager.Instance.CameraType = i2;
+                int cameraType = (int)o;
+                SetManager.Instance.CameraType = cameraType;
                 // The dropdown index is stored and applied at once; values outside 0 to 3 are
                 // stored but move no camera.
-                SetDefCamera(i2);
+                SetDefCamera(cameraType);
                 break;
             case ViewEvent.ControlChange:
-                int i3 = (int)o;
-                SetManager.Instance.ControlType = i3;
+                SetManager.Instance.ControlType = (int)o;
                 SetDefController();
                 break;
             case ViewEvent.Resume:

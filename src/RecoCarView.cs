@@ -138,7 +138,7 @@ public class RecoCarView : ViewMono
         if(al.Count>0)
         {
             // Random.Range with ints excludes the max, so the index always lies within the list.
-            c = (int)(al[Random.Range(0,al.Count)]);
+            c = (int)al[Random.Range(0,al.Count)];
         }
         return c;
     }

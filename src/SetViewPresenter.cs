@@ -29,12 +29,10 @@ public class SetViewPresenter : ViewPresenterMono<SetViewPresenter,SetView>
                 ViewComponent.UpdateMirrors(SetManager.Instance.UseMirrors ? "开" : "关");
                 break;
             case ViewEvent.CameraChange:
-                int i2 = (int)o;
-                SetManager.Instance.CameraType = i2;
+                SetManager.Instance.CameraType = (int)o;
                 break;
             case ViewEvent.ControlChange:
-                int i3 = (int)o;
-                SetManager.Instance.ControlType = i3;
+                SetManager.Instance.ControlType = (int)o;
                 break;
         }
     }

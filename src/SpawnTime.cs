@@ -28,7 +28,7 @@ public class SpawnTime : MonoBehaviour {
     void Start() {
          // A single pickup instance is reused. It is placed again only once it is hidden and more
          // than 5 s have passed since it was last placed.
-         go =(GameObject) Instantiate(addTime);
+         go = Instantiate(addTime);
          go.SetActive(false);
          roadWay = RoadSetting.Instance.roadWay;
     }
