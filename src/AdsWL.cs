@@ -15,7 +15,7 @@ public class AdsWL
 	public static RMD rmd = null;
 	public static GameWLManager gameWLManager = new GameWLManager();
 	public static bool bUpdateImageToBtn = false;
-	private void Reset2 ()
+	private void ResetRet ()
 	{
 		ret = -1;
 	}
@@ -38,7 +38,7 @@ public class AdsWL
 
 	public IEnumerator getAds ()
 	{
-		Reset2 ();
+		ResetRet ();
 		Hashtable table = new Hashtable () {
 			{ "ServerVersion", "1" },
 			{ "AppVersion", "1" },
@@ -71,7 +71,7 @@ public class AdsWL
 			ret = rmd.rc;
 			if (rmd.rc == 0) {
 				string jStr = rmd.data.ToString ();
-				ParseWeaponsXml (jStr);
+				ParseAdsXml (jStr);
 				FileManager fileManager = new FileManager ();
 				fileManager.SaveNativeFile (Encoding.Default.GetBytes (jStr), fileManager.PathForFile ("WL.wat"));
 
@@ -85,7 +85,7 @@ public class AdsWL
 	/**
 	 * 解析
 	 */
-	public void ParseWeaponsXml (string text)
+	public void ParseAdsXml (string text)
 	{
 		XmlDocument xml = new XmlDocument ();
 		xml.XmlResolver = null;

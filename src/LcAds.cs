@@ -30,8 +30,8 @@ public class LcAds : MonoBehaviour
 		try {
 			byte[] bytes = fileManager.ReadFile (fileManager.PathForFile ("WL.wat"));
 				
-			string json = System.Text.Encoding.Default.GetString (bytes);
-			adsWL.ParseWeaponsXml (json);
+			string xml = System.Text.Encoding.Default.GetString (bytes);
+			adsWL.ParseAdsXml (xml);
 			AdsWL.gameWLManager.loadTextures ();
 		} catch (Exception e) {
 			Debug.Log (e.ToString ());

@@ -265,7 +265,7 @@ public class AndroidTests
     public void PromoListParsingReplacesAPackagesEntryAndKeepsDefaultsOnBadValues()
     {
         AdsWL.gameWLManager = new GameWLManager();
-        new AdsWL().ParseWeaponsXml("<game><id>3</id><MenuShowPos>7, 8</MenuShowPos><ExitShowPos>x,9</ExitShowPos><ads>"
+        new AdsWL().ParseAdsXml("<game><id>3</id><MenuShowPos>7, 8</MenuShowPos><ExitShowPos>x,9</ExitShowPos><ads>"
             + "<ad><package>p</package><adtype>1</adtype><showcount>5</showcount></ad><ad><package>q</package></ad>"
             + "<ad><package>p</package><adtype>bad</adtype><PlayShow>no</PlayShow><showinterval>60</showinterval></ad>"
             + "</ads></game>");
