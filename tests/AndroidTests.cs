@@ -2,8 +2,8 @@ using System.Reflection;
 using Xunit;
 
 /// <summary>
-/// The Android side and the rest (A1-A8), then the rules they rest on. Messages from the Android
-/// side and calls no scene makes are the test's own.
+/// The Android side and the rest, then the rules they rest on. Messages from the Android side
+/// and calls no scene makes are the test's own.
 /// </summary>
 public class AndroidTests
 {
@@ -24,7 +24,7 @@ public class AndroidTests
         .GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null);
 
     [Fact]
-    public void A1_AndroidMessagesRunTheAdActionOnceGrantRewardsAndPayments()
+    public void AndroidMessagesRunTheAdActionOnceGrantRewardsAndPayments()
     {
         Session s = new Session();
         int runs = 0;
@@ -60,7 +60,7 @@ public class AndroidTests
     }
 
     [Fact]
-    public void A2_ResumeShowsAnAdTwoSecondsApartUnlessSkippedOrRemovedAndIsLogged()
+    public void ResumeShowsAnAdTwoSecondsApartUnlessSkippedOrRemovedAndIsLogged()
     {
         Session s = new Session();
         const string Return = "app pause\napp resume";
@@ -103,7 +103,7 @@ public class AndroidTests
     }
 
     [Fact]
-    public void A3_PromoListIsFetchedCachedDrawnForTheStateAndTapped()
+    public void PromoListIsFetchedCachedDrawnForTheStateAndTapped()
     {
         var server = Promos();
         Session s;
@@ -131,7 +131,7 @@ public class AndroidTests
     }
 
     [Fact]
-    public void A4_LevelListLocksAboveThePlayersLevelAndAnItemShowsAndReportsItsLevel()
+    public void LevelListLocksAboveThePlayersLevelAndAnItemShowsAndReportsItsLevel()
     {
         Session s = new Session();
         s.Get("PlayerManager", "Instance").player.level = 3;
@@ -171,7 +171,7 @@ public class AndroidTests
     }
 
     [Fact]
-    public void A5_PaymentsHoldTheirAction()
+    public void PaymentsHoldTheirAction()
     {
         Session s = new Session();
         int paid = 0;
@@ -186,7 +186,7 @@ public class AndroidTests
     }
 
     [Fact]
-    public void A6_KeeperSurvivesScenesProbeMirrorsTheCameraAndPitchFollowsRevs()
+    public void KeeperSurvivesScenesProbeMirrorsTheCameraAndPitchFollowsRevs()
     {
         Session s = new Session();
         object keeper = s.Get("LoadLevelUnDestroyLc", "Instance");
@@ -213,7 +213,7 @@ public class AndroidTests
     const string FullScreen = "Texture (398,239,4,2)";
 
     [Fact]
-    public void A7_PromosFollowTheRaceTheGameOverAndTheGarage()
+    public void PromosFollowTheRaceTheGameOverAndTheGarage()
     {
         var server = Promos();
         try
@@ -246,7 +246,7 @@ public class AndroidTests
     }
 
     [Fact]
-    public void A8_MoreDrawsTheStorePromos()
+    public void MoreDrawsTheStorePromos()
     {
         var server = Promos();
         try

@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// The garage jobs G1 to G15 (shared/JOBS.md) played through the start, then the rules they rest on.
+/// The garage jobs played through the start, then the rules they rest on.
 /// </summary>
 public class GarageTests
 {
@@ -22,7 +22,7 @@ public class GarageTests
     static dynamic Cars_(Session s) => s.Get("CarManager", "Instance");
 
     [Fact]
-    public void G1_BootShowsMenuAndTakesTheFirstStartDeductionOnce()
+    public void BootShowsMenuAndTakesTheFirstStartDeductionOnce()
     {
         Session first = new Session();
         Assert.Contains("MenuView:", first.Play("show"));
@@ -46,7 +46,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G2_MenuPlayOpensCarSelectionAndTheOfferOnceARaceWasPlayed()
+    public void MenuPlayOpensCarSelectionAndTheOfferOnceARaceWasPlayed()
     {
         Session s = new Session();
         string shown = s.Play(Cars + "show");
@@ -61,7 +61,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G3_StoreLinksReachTheAndroidSide()
+    public void StoreLinksReachTheAndroidSide()
     {
         Session s = new Session();
         Player(s).Score0 = 120;
@@ -85,7 +85,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G4_FreeCoinsAddTwoThousandAndUpdateEveryCoinLabel()
+    public void FreeCoinsAddTwoThousandAndUpdateEveryCoinLabel()
     {
         Session s = new Session();
         string shown = s.Play("click btnGetFree\nshow");
@@ -98,7 +98,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G5_SettingsAreSavedAndUsedByTheNextRace()
+    public void SettingsAreSavedAndUsedByTheNextRace()
     {
         Session s = new Session();
         Assert.Contains("txtSound=开 txtMirrors=开 dropCamera=0 dropControl=0", View(s.Play(Cars + "click btnSet\nshow"), "SetView"));
@@ -120,7 +120,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G6_BrowsingShowsEachCarWithStatsPricesLockAndColour()
+    public void BrowsingShowsEachCarWithStatsPricesLockAndColour()
     {
         Session s = new Session();
         string shown = s.Play(Cars + "click btnUp\nclick btnNextCar\nshow");
@@ -146,7 +146,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G7_BuyingALockedCarTakesItsPriceOrOpensTheShop()
+    public void BuyingALockedCarTakesItsPriceOrOpensTheShop()
     {
         Session s = new Session();
         string shown = s.Play(Cars + "click btnNextCar\nclick btnBuyCar\nshow");
@@ -163,7 +163,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G8_UpgradesCostCoinsGrowTheStatAndStopAtTheMaximum()
+    public void UpgradesCostCoinsGrowTheStatAndStopAtTheMaximum()
     {
         Session s = new Session();
         string car = View(s.Play(Cars + "click btnGetFree\nclick btnGetFree\nclick btnUp\nclick btnUpSpeed\nshow"), "CarsView");
@@ -183,7 +183,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G9_PaintPreviewsResetsOnCloseAndAppliedColourSurvivesARestart()
+    public void PaintPreviewsResetsOnCloseAndAppliedColourSurvivesARestart()
     {
         Session s = new Session();
         string shown = s.Play(Cars + "click btnColor\nclick btnColor3\nshow");
@@ -203,7 +203,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G10_DailySignInGrantsTheDaysRewardAndWaitsADay()
+    public void DailySignInGrantsTheDaysRewardAndWaitsADay()
     {
         Session s = new Session();
         string shown = s.Play("click btnPlay\nshow");
@@ -236,7 +236,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G11_BonusWheelTakesATicketAndLocksItsButtonsUntilTheAwardEnds()
+    public void BonusWheelTakesATicketAndLocksItsButtonsUntilTheAwardEnds()
     {
         Session s = new Session();
         string car = View(s.Play("click btnPlay\nclick btnBonus\nclick btnBonusStart\nshow"), "CarsView");
@@ -255,7 +255,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G12_ShopPurchasesGrantNothingUntilThePaymentArrives()
+    public void ShopPurchasesGrantNothingUntilThePaymentArrives()
     {
         Session s = new Session();
         string shown = s.Play(Cars + "click btnCoins\nclick btnShopItem4\nclick btnShopItem8\nshow");
@@ -289,7 +289,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G13_RemoveAdsWaitsForThePaymentThenHidesTheButton()
+    public void RemoveAdsWaitsForThePaymentThenHidesTheButton()
     {
         Session s = new Session();
         string shown = s.Play(Cars + "click btnRemoveAds\nshow");
@@ -306,7 +306,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G14_MapScreenChoosesMapAndModeThenLoadsTheRace()
+    public void MapScreenChoosesMapAndModeThenLoadsTheRace()
     {
         Session s = new Session();
         string map = View(s.Play(Cars + "click btnNext\nshow"), "MapView");
@@ -329,7 +329,7 @@ public class GarageTests
     }
 
     [Fact]
-    public void G15_LockedCarOfferUnlocksWithCoinsOrLendsTheCarForOneRace()
+    public void LockedCarOfferUnlocksWithCoinsOrLendsTheCarForOneRace()
     {
         Session s = new Session();
         string shown = s.Play(Cars + Crash + "click btnMoreCar\nshow");

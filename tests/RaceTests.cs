@@ -22,7 +22,7 @@ public class RaceTests
     const string Crash = "down btnThrottleA\nwait 12\nshow";
 
     [Fact]
-    public void R1_StartSpawnsTheUpgradedCarCountsDownThenTrafficAndRoadFollow()
+    public void StartSpawnsTheUpgradedCarCountsDownThenTrafficAndRoadFollow()
     {
         Session s = new Session();
         s.Play("click btnPlay\nclick btnSignClose\nclick btnUp\nclick btnUpSpeed\nclick btnUpFuel\nclick btnNext\nclick btnNext");
@@ -45,7 +45,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void R2_ThrottleTiltHornAndCameraDriveTheCarAndTheHud()
+    public void ThrottleTiltHornAndCameraDriveTheCarAndTheHud()
     {
         Session s = Race(0);
         dynamic car = Mgr(s).lineCarControl;
@@ -68,7 +68,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void R3_BoostRaisesTopSpeedWhileFuelLastsAndRefusesAnEmptyTank()
+    public void BoostRaisesTopSpeedWhileFuelLastsAndRefusesAnEmptyTank()
     {
         Session s = Race(3);
         dynamic car = Mgr(s).lineCarControl;
@@ -91,7 +91,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void R4_EachCarPassedAt80OrMoreScoresFiveACoinAndAMiss()
+    public void EachCarPassedAt80OrMoreScoresFiveACoinAndAMiss()
     {
         Session s = Race(0);
         string run = s.Play("down btnThrottleA\nwait 7.5\nshow");
@@ -102,7 +102,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void R5_CrashFromBehindEndsTheRunWithResultsButNotInModeNo()
+    public void CrashFromBehindEndsTheRunWithResultsButNotInModeNo()
     {
         Session s = Race(0);
         string over = s.Play(Crash);
@@ -120,7 +120,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void R6_TimerCountsDownPickupsAddTimeAndTimeOutPaysAllCoins()
+    public void TimerCountsDownPickupsAddTimeAndTimeOutPaysAllCoins()
     {
         Session s = Race(2);
         Assert.Contains("txtTime=58", s.Play("show"));
@@ -140,7 +140,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void R7_PoliceAppearsBehindAt80AndChases()
+    public void PoliceAppearsBehindAt80AndChases()
     {
         Session s = Race(3);
         dynamic police = s.Get("GamePlay", "Instance").policeCar;
@@ -164,7 +164,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void R8_TrafficKeepsLanesOncomingOnTwoWayChangesLanesAndSlows()
+    public void TrafficKeepsLanesOncomingOnTwoWayChangesLanesAndSlows()
     {
         Session s = Race(1);
         // Off the road to the right, clear of the oncoming lanes.
@@ -208,7 +208,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void R9_PauseStopsTimeAndSoundAppliesSettingsQuitsAndRestartsAfterTheVideo()
+    public void PauseStopsTimeAndSoundAppliesSettingsQuitsAndRestartsAfterTheVideo()
     {
         Session s = Race(0);
         dynamic car = Mgr(s).lineCarControl;
@@ -247,7 +247,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void R10_GameOverContinuesForFreeRestartsOffersACarEveryThirdAndGoesToTheMenu()
+    public void GameOverContinuesForFreeRestartsOffersACarEveryThirdAndGoesToTheMenu()
     {
         Session s = Race(0);
         s.Play(Crash);
