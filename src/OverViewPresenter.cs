@@ -81,23 +81,23 @@ public class OverViewPresenter : ViewPresenterMono<OverViewPresenter,OverView>
     /// </summary>
     public int Score()
     {
-        int num = -1;
+        int best = -1;
         switch (MapManager.Instance.currentMap.type)
         {
             case Map.Type.One:
 
-                num = PlayerManager.Instance.player.Score0;
+                best = PlayerManager.Instance.player.Score0;
                 break;
             case Map.Type.Two:
-                num = PlayerManager.Instance.player.Score1;
+                best = PlayerManager.Instance.player.Score1;
                 break;
             case Map.Type.Timer:
-                num = PlayerManager.Instance.player.Score2;
+                best = PlayerManager.Instance.player.Score2;
                 break;
             default:
                 break;
         }
 
-        return num;
+        return best;
     }
 }
